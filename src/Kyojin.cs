@@ -560,7 +560,7 @@ public class Kyojin : MonoBehaviour {
 	private void slerpTurnTo(Vector3 targetPos,float speed){
 		
 		Vector3 targetVec=MainChara.vec3to2(targetPos-transform.position);
-		Vector3 turningVector = MainChara.getShadow(targetVec, MainChara.vec3to2(transform.right));
+		Vector3 turningVector = MainChara.getShadow((Vector2)targetVec, MainChara.vec3to2(transform.right));
 
 		// Turns a step of speed toward the target's side each call, so smaller values turn more
 		// slowly. Example: 0.02 against a forward of 1.

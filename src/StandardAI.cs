@@ -27,7 +27,7 @@ public class StandardAI : MonoBehaviour
 		}
 		
 		foreach(string state in stateList) {
-			if(ScreenUtil.stateEquals(anim, state)) {	
+			if(Appear.stateEquals(anim, state)) {	
 				// currentState must be non-null once a state matches, because Equals is called on
 				// it.
 				if(!currentState.Equals(state)) {	

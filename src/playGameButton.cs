@@ -34,7 +34,7 @@ public class playGameButton : MonoBehaviour {
         GameObject.Find("RightMenuHiding").GetComponent<RightMenuHiding>().hide();
         if (isSpecialMissionShow)
         {
-            Appear_menu.moveUI(specialList, 1f, 0.5f, Appear_menu.IN);
+            Appear.moveUI(specialList, 1f, 0.5f, Appear.IN);
             // The view is made fully transparent before activation so it does not appear at full
             // opacity before moving in.
             specialList.GetComponent<UISprite>().alpha = 0f;
@@ -43,7 +43,7 @@ public class playGameButton : MonoBehaviour {
         }
         else
         {
-            Appear_menu.moveUI(missionList, 1f, 0.5f, Appear_menu.IN);
+            Appear.moveUI(missionList, 1f, 0.5f, Appear.IN);
             missionList.GetComponent<UISprite>().alpha = 0f;
             missionList.SetActive(true);
             GameObject.Find("Menu").GetComponent<menu>().moveNormal(true);

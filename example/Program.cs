@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: `dotnet run --project example -- [mission]` loads the mission scene and plays it with taps, as a
+/// player would: a tap on the nearest titan's neck fires the anchor, a drag pulls the player in until the neck
+/// is hit (the drag shortens once the player is up at the neck); a titan off screen is turned to with taps on
+/// the ground near the screen's edge. A player who kills nothing for 60 s gives up with the back button.
+/// Prints the subtitles and the HUD as they change (the elapsed time every 5 s) and the level it ends on.
+/// </summary>
+public static class Program
+{
+	const float dt = 1f / 30f;
+
+	public static int Main(string[] args)
+	{
+		int mission = args.Length > 0 ? int.Parse(args[0]) : 1;
+		TextWriter output = Console.Out;
+		Console.SetOut(TextWriter.Null);   // the scripts' own prints stay in Host.Log
+
+		Host.Reset();
+		MissionScene.Load(mission);
+		string sub = "", condition = "", count = "";
+		bool failed = false;
+		float nextHud = 0f;
+		var player = new Player(output);
+		while (Application.loadedLevelName == "main" && Time.time < 900f)
+		{
+			Host.Frame(dt);
+			if (Application.loadedLevelName != "main") break;
+			float t = Time.time;
+			GameManager g = GameObject.Find("GameManager").GetComponent<GameManager>();
+			if (g.sub.text != sub && g.sub.text != "") output.WriteLine(Stamp(t) + "sub: " + g.sub.text);
+			if (g.condition.text != condition) output.WriteLine(Stamp(t) + "condition: " + g.condition.text);
+			if (g.num.text != count) output.WriteLine(Stamp(t) + "titans: " + g.num.text);
+			if (g.failed.activeSelf && !failed) output.WriteLine(Stamp(t) + "shown: " + g.failed.GetComponent<UILabel>().text);
+			if (g.elapsed.text != "" && t >= nextHud)
+			{
+				output.WriteLine(Stamp(t) + g.elapsed.text.Replace("\n", " "));
+				nextHud = t + 5f;
+			}
+			sub = g.sub.text;
+			condition = g.condition.text;
+			count = g.num.text;
+			failed = g.failed.activeSelf;
+			// Play is on while the back button shows.
+			if (g.back.activeSelf) player.Step();
+		}
+		output.WriteLine(Stamp(Time.time) + "level " + Application.loadedLevelName + " (mission " + RankingUtils.missionNumber
+			+ ", time " + RankingUtils.time.ToString("F1") + ", titans killed " + RankingUtils.titan_standard + "+" + RankingUtils.titan_odds
+			+ ", mission_" + mission + " = " + PlayerPrefs.GetInt("mission_" + mission) + ")");
+		return Application.loadedLevelName == "Ranking" ? 0 : 1;
+	}
+
+	static string Stamp(float t) { return "[" + t.ToString("F1").PadLeft(5) + "] "; }
+
+	/// <summary>The player's hand: one mouse, one decision per frame.</summary>
+	class Player
+	{
+		readonly TextWriter output;
+		Kyojin aim;
+		Vector3 tap;
+		float pressed = -1f, lastTap = -10f, lastKill;
+		bool holding;
+
+		public Player(TextWriter output) { this.output = output; lastKill = Time.time; }
+
+		public void Step()
+		{
+			float t = Time.time;
+			MainChara me = GameObject.Find("player").GetComponent<MainChara>();
+			if (holding)
+			{
+				Vector3 neck = aim.findNeck().transform.position;
+				if (aim.isKilled || t - pressed > 6f || me.render.nowAnchor == null && t - pressed > 1f)
+				{
+					if (aim.isKilled) lastKill = t;
+					Host.SetMouseButton(0, false);
+					holding = false;
+				}
+				else if (me.render.isStop)
+				{
+					float pull = me.transform.position.y > neck.y - 3f ? 30f : 100f;
+					Host.SetMouse(tap + new Vector3(0f, -pull, 0f));
+				}
+				return;
+			}
+			Host.SetMouseButton(0, false);
+			if (t - lastKill > 60f)
+			{
+				output.WriteLine(Stamp(t) + "BACK pressed");
+				MissionScene.Click("o_back", "onBack");
+				lastKill = float.MaxValue;
+				return;
+			}
+			Kyojin target = Nearest(me.transform.position);
+			if (target == null || me.transform.position.y > me.groundLevel + 0.5f || t - lastTap < 0.6f) return;
+			lastTap = t;
+			tap = Camera.main.WorldToScreenPoint(target.findNeck().transform.position);
+			if (tap.z > 0f && tap.x > 0f && tap.x < Screen.width && tap.y > 0f && tap.y < Screen.height)
+			{
+				aim = target;
+				holding = true;
+				pressed = t;
+				output.WriteLine(Stamp(t) + "tap on the neck of " + target.name);
+			}
+			else
+			{
+				// Turn toward it: a tap on the ground on its side (near the screen's edge when it is behind).
+				Vector3 to = target.transform.position - me.transform.position;
+				tap = Camera.main.WorldToScreenPoint(me.transform.position + 8f * new Vector3(to.x, 0f, to.z).normalized);
+				if (tap.z <= 0f || tap.x < 0f || tap.x > Screen.width || tap.y < 0f || tap.y > Screen.height)
+				{
+					bool right = Vector3.Cross(me.transform.forward, to).y > 0f;
+					tap = new Vector3(right ? Screen.width * 0.9f : Screen.width * 0.1f, Screen.height * 0.2f, 0f);
+				}
+				lastTap = t + 1f;   // and wait for the camera to swing round
+			}
+			Host.SetMouse(tap);
+			Host.SetMouseButton(0, true);
+		}
+
+		static Kyojin Nearest(Vector3 from)
+		{
+			Kyojin best = null;
+			if (Kyojin.kyojins == null) return null;
+			foreach (GameObject o in Kyojin.kyojins)
+			{
+				Kyojin k = o.GetComponent<Kyojin>();
+				if (k.isKilled) continue;
+				if (best == null || Vector3.Distance(from, o.transform.position) < Vector3.Distance(from, best.transform.position)) best = k;
+			}
+			return best;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// メニューのキャラクターモデルに付ける目印
+public class Chara : MonoBehaviour {
+}

@@ -1,0 +1,19 @@
+// Stand-in for the outside packages only named in using directives (TouchScript, CoherentNoise, UnityTools): each namespace holds one empty internal marker type, since an empty namespace declaration does not make it usable in `using`.
+namespace TouchScript.Gestures { class NamespaceMarker {} }
+namespace CoherentNoise { class NamespaceMarker {} }
+namespace CoherentNoise.Generation { class NamespaceMarker {} }
+namespace CoherentNoise.Generation.Fractal { class NamespaceMarker {} }
+namespace CoherentNoise.Generation.Displacement { class NamespaceMarker {} }
+namespace CoherentNoise.Generation.Modification { class NamespaceMarker {} }
+namespace UnityTools { class NamespaceMarker {} }
+namespace UnityTools.Units { class NamespaceMarker {} }
+namespace UnityTools.Audio { class NamespaceMarker {} }
+namespace UnityTools.Library { class NamespaceMarker {} }
+namespace UnityTools.Devices { class NamespaceMarker {} }
+namespace UnityTools.Components { class NamespaceMarker {} }
+namespace UnityTools.Concurrency { class NamespaceMarker {} }
+namespace UnityTools.Animation { class NamespaceMarker {} }
+namespace UnityTools.Graphics { class NamespaceMarker {} }
+namespace UnityTools.Data { class NamespaceMarker {} }
+namespace UnityTools.Pooling { class NamespaceMarker {} }
+namespace UnityTools.Raycasts { class NamespaceMarker {} }
