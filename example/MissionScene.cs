@@ -38,7 +38,8 @@ public static class MissionScene
 	/// <summary>The loader of level "main".</summary>
 	public static void Build()
 	{
-		// Scripts that look up "player" in Start come before the GameManager, which swaps the placeholder.
+		// These two take the player from Find("player") in Start; placed first, their Start runs before the
+		// GameManager's, which swaps the placeholder for the character and hands them the real one.
 		Make("GuiManager", null, typeof(GuiManager));
 		Make("Threadring", null, typeof(LineRenderer), typeof(Threadring));
 
@@ -153,7 +154,7 @@ public static class MissionScene
 	{
 		GameObject t = name == null ? parent : Make(name, parent);
 		t.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
-		t.AddComponent<Animator>();
+		Animator animator = t.AddComponent<Animator>();
 		t.AddComponent<Rigidbody>();
 		for (int i = 0; i < controllers; i++) t.AddComponent<AIRuntimeController>();
 		BoxCollider body = t.AddComponent<BoxCollider>();
@@ -171,7 +172,9 @@ public static class MissionScene
 		Part(t, "SE_death", Vector3.zero, default(Vector3), false, typeof(AudioSource));
 		Part(t, "SE_hit", Vector3.zero, default(Vector3), false, typeof(AudioSource));
 		Part(t, "Shockwave", Vector3.zero, default(Vector3), false, typeof(ParticleSystem));
-		t.AddComponent<Kyojin>().isOdd = odd;
+		Kyojin k = t.AddComponent<Kyojin>();
+		k.isOdd = odd;
+		k.anim = animator;
 		return t;
 	}
 
@@ -191,7 +194,9 @@ public static class MissionScene
 		Part(c, "anchorRoot", new Vector3(0f, 1.2f, 0f));
 		Part(c, "blade", new Vector3(-0.4f, 1f, 0f), default(Vector3), false, typeof(Renderer));
 		Part(c, "blade", new Vector3(0.4f, 1f, 0f), default(Vector3), false, typeof(Renderer));
-		c.AddComponent<MainChara>().anchor = anchor;
+		MainChara m = c.AddComponent<MainChara>();
+		m.anchor = anchor;
+		m.anim = c.GetComponent<Animator>();
 		return c;
 	}
 

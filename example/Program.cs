@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The start: `dotnet run --project example -- [mission]` loads the mission scene and plays it with taps, as a
 /// player would: a tap on the nearest titan's neck fires the anchor, a drag pulls the player in until the neck
-/// is hit (the drag shortens once the player is up at the neck); a titan off screen is turned to with taps on
-/// the ground near the screen's edge. A player who kills nothing for 60 s gives up with the back button.
+/// is hit (the drag shortens once the player is up at the neck; an anchor that lands off the neck is let go);
+/// a titan off screen is turned to with taps on the ground. A player who kills nothing for 60 s presses BACK.
 /// Prints the subtitles and the HUD as they change (the elapsed time every 5 s) and the level it ends on.
 /// </summary>
 public static class Program
@@ -21,6 +21,7 @@ public static class Program
 
 		Host.Reset();
 		MissionScene.Load(mission);
+		output.WriteLine("mission " + mission + ", level " + Application.loadedLevelName);
 		string sub = "", condition = "", count = "";
 		bool failed = false;
 		float nextHud = 0f;
@@ -73,7 +74,8 @@ public static class Program
 			if (holding)
 			{
 				Vector3 neck = aim.findNeck().transform.position;
-				if (aim.isKilled || t - pressed > 6f || me.render.nowAnchor == null && t - pressed > 1f)
+				// Let go once the neck is hit, or the anchor missed the neck (to tap again).
+				if (aim.isKilled || t - pressed > 6f || me.render.nowAnchor == null && t - pressed > 1f || me.render.isStop && !me.render.isAnchoredToNeck)
 				{
 					if (aim.isKilled) lastKill = t;
 					Host.SetMouseButton(0, false);
@@ -98,7 +100,7 @@ public static class Program
 			if (target == null || me.transform.position.y > me.groundLevel + 0.5f || t - lastTap < 0.6f) return;
 			lastTap = t;
 			tap = Camera.main.WorldToScreenPoint(target.findNeck().transform.position);
-			if (tap.z > 0f && tap.x > 0f && tap.x < Screen.width && tap.y > 0f && tap.y < Screen.height)
+			if (OnScreen(tap))
 			{
 				aim = target;
 				holding = true;
@@ -110,7 +112,7 @@ public static class Program
 				// Turn toward it: a tap on the ground on its side (near the screen's edge when it is behind).
 				Vector3 to = target.transform.position - me.transform.position;
 				tap = Camera.main.WorldToScreenPoint(me.transform.position + 8f * new Vector3(to.x, 0f, to.z).normalized);
-				if (tap.z <= 0f || tap.x < 0f || tap.x > Screen.width || tap.y < 0f || tap.y > Screen.height)
+				if (!OnScreen(tap))
 				{
 					bool right = Vector3.Cross(me.transform.forward, to).y > 0f;
 					tap = new Vector3(right ? Screen.width * 0.9f : Screen.width * 0.1f, Screen.height * 0.2f, 0f);
@@ -120,6 +122,8 @@ public static class Program
 			Host.SetMouse(tap);
 			Host.SetMouseButton(0, true);
 		}
+
+		static bool OnScreen(Vector3 p) { return p.z > 0f && p.x > 0f && p.x < Screen.width && p.y > 0f && p.y < Screen.height; }
 
 		static Kyojin Nearest(Vector3 from)
 		{

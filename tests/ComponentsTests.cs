@@ -302,7 +302,7 @@ public class ComponentsTests
 		button.equipment = Add<InvEquipment>("doll");
 		db.items = new List<InvBaseItem>();
 		button.SendMessage("OnClick");
-		Assert.Empty(button.equipment.equippedItems);
+		Assert.All(button.equipment.equippedItems, Assert.Null);
 		db.items.Add(shield);
 		button.SendMessage("OnClick");
 		Assert.Same(shield, button.equipment.GetItem(InvBaseItem.Slot.Shield).baseItem);

@@ -35,7 +35,8 @@ public class InvGameItem
 /// <summary>The items a character wears, one per slot.</summary>
 public class InvEquipment : MonoBehaviour
 {
-	public Dictionary<InvBaseItem.Slot, InvGameItem> equippedItems = new Dictionary<InvBaseItem.Slot, InvGameItem>();
+	/// <summary>Indexed by slot (index 0, Slot.None, stays empty).</summary>
+	public InvGameItem[] equippedItems = new InvGameItem[8];
 
 	/// <summary>Puts the item in its own slot; returns the item it replaced (or the item itself if it cannot be worn).</summary>
 	public InvGameItem Equip (InvGameItem item)
@@ -49,16 +50,14 @@ public class InvEquipment : MonoBehaviour
 	{
 		if (slot == InvBaseItem.Slot.None) return item;
 		if (item != null && (item.baseItem == null || item.baseItem.slot != slot)) return item;
-		InvGameItem prev = GetItem(slot);
-		if (item == null) equippedItems.Remove(slot);
-		else equippedItems[slot] = item;
+		InvGameItem prev = equippedItems[(int)slot];
+		equippedItems[(int)slot] = item;
 		return prev;
 	}
 
 	public InvGameItem GetItem (InvBaseItem.Slot slot)
 	{
-		InvGameItem item;
-		return equippedItems.TryGetValue(slot, out item) ? item : null;
+		return equippedItems[(int)slot];
 	}
 }
 

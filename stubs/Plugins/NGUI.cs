@@ -1,5 +1,4 @@
 // Stand-in for NGUI (not the real library): the widgets and helpers the scripts use.
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Shared base of the drawn widgets: colour, alpha (the colour's a) and height in pixels.</summary>
@@ -34,8 +33,6 @@ public class UIAnchor : MonoBehaviour
 /// <summary>A check box. Toggles sharing a non-zero group act as radio buttons.</summary>
 public class UIToggle : MonoBehaviour
 {
-	static List<UIToggle> all = new List<UIToggle>();
-
 	public int group;
 	bool mValue;
 
@@ -46,13 +43,10 @@ public class UIToggle : MonoBehaviour
 		{
 			mValue = value;
 			if (value && group != 0)
-				foreach (UIToggle t in all)
+				foreach (UIToggle t in FindObjectsOfType<UIToggle>())
 					if (t != this && t.group == group) t.mValue = false;
 		}
 	}
-
-	void OnEnable () { all.Add(this); }
-	void OnDisable () { all.Remove(this); }
 
 	void OnClick () { value = (group != 0) ? true : !value; }
 }
