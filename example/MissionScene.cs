@@ -103,8 +103,10 @@ public static class MissionScene
 		// The goal of missions 3 and 5 (GameManager moves it for 6 and 10).
 		GameObject goal = Make("goal", null, typeof(BoxCollider), typeof(GoalManager));
 		goal.GetComponent<BoxCollider>().isTrigger = true;
+		// Turned a quarter about y: its local x runs along world z (the areas of missions 6 and 10 show it).
+		goal.transform.rotation = Quaternion.Euler(0, 90, 0);
 		goal.transform.position = new Vector3(29.9f, 10f, 788.9f);
-		goal.transform.localScale = new Vector3(26.6f, 20f, 67.1f);
+		goal.transform.localScale = new Vector3(67.1f, 20f, 26.6f);
 		// The ground: a flat box whose top is y = 0.
 		GameObject terrain = Make("Terrain", null, typeof(BoxCollider));
 		terrain.transform.position = new Vector3(750f, -5f, 750f);

@@ -77,7 +77,7 @@ public static class Program
 				// Let go once the neck is hit, or the anchor missed the neck (to tap again).
 				if (aim.isKilled || t - pressed > 6f || me.render.nowAnchor == null && t - pressed > 1f || me.render.isStop && !me.render.isAnchoredToNeck)
 				{
-					if (aim.isKilled) lastKill = t;
+					if (aim.isKilled) { lastKill = t; output.WriteLine(Stamp(t) + "killed " + aim.name + " at the neck"); }
 					Host.SetMouseButton(0, false);
 					holding = false;
 				}

@@ -300,7 +300,7 @@ public class Kyojin : MonoBehaviour {
 		{
 			anim.SetBool("Walk", true);
 			transform.forward = new Vector3(-1,0,0);
-			transform.position -= transform.forward * transform.localScale.magnitude * 3 * Time.deltaTime;
+			transform.position += transform.forward * transform.localScale.magnitude * 3 * Time.deltaTime;
 		}
 	}
 
