@@ -20,8 +20,7 @@ public class MissionFlowTests : IDisposable
 
 	static void Load(int mission)
 	{
-		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;   // English texts
-		MissionScene.Load(mission);
+		MissionPlayTests.Load(mission);   // a fresh start, English texts
 		Host.Frame(dt);
 	}
 
@@ -49,7 +48,6 @@ public class MissionFlowTests : IDisposable
 	[Fact]
 	public void IntroPlayClearThenRanking()
 	{
-		Host.Reset();
 		Load(1);
 		Host.Run(1f, dt);
 		Assert.Equal(Line("mission_1_en", 0), G.sub.text);
@@ -92,7 +90,6 @@ public class MissionFlowTests : IDisposable
 	[Fact]
 	public void TitanInTheGoalFailsTheMission()
 	{
-		Host.Reset();
 		Load(3);
 		Assert.True(RunUntil(Playing, 7f));
 		((GameObject)Kyojin.kyojins[0]).transform.position = new Vector3(30f, 0f, 790f);
@@ -112,7 +109,6 @@ public class MissionFlowTests : IDisposable
 	[Fact]
 	public void SkipRetryReloadsWithoutIntroThenSkipAndBack()
 	{
-		Host.Reset();
 		Load(1);
 		Host.Run(1f, dt);
 		Assert.Equal("SKIP", G.retry.text);
@@ -140,7 +136,6 @@ public class MissionFlowTests : IDisposable
 	[Fact]
 	public void Mission8ClearsAtTwentyKills()
 	{
-		Host.Reset();
 		Load(8);
 		Assert.True(RunUntil(Playing, 7f));
 		for (int i = 0; i < 20; i++)
@@ -165,7 +160,6 @@ public class MissionFlowTests : IDisposable
 	[Fact]
 	public void Mission8FailsAfter300Seconds()
 	{
-		Host.Reset();
 		Load(8);
 		Assert.True(RunUntil(Playing, 7f));
 		Host.Run(299.5f, 0.5f);
@@ -181,7 +175,6 @@ public class MissionFlowTests : IDisposable
 	[Fact]
 	public void Mission10ClearsAt480Seconds()
 	{
-		Host.Reset();
 		Load(10);
 		Assert.True(RunUntil(Playing, 7f));
 		Host.Run(479f, 0.5f);

@@ -22,7 +22,8 @@ public class MissionPlayTests : IDisposable
 	static int Count { get { return Kyojin.kyojins.Count; } }
 	static Kyojin Nth(int i) { return ((GameObject)Kyojin.kyojins[i]).GetComponent<Kyojin>(); }
 
-	static void Load(int mission)
+	/// <summary>A mission loaded as after a fresh start: the last run left as the game leaves it, the host reset.</summary>
+	internal static void Load(int mission)
 	{
 		if (!ReferenceEquals(G, null)) G.destroyTheGame();   // the only reset of its start time
 		Host.Reset();
@@ -102,7 +103,7 @@ public class MissionPlayTests : IDisposable
 			Tap(w);   // the player itself, "invisible", the ground 603 away (the reach is 500)
 			Assert.Equal(0f, p.anim.GetFloat("V_Direction"));
 			Assert.Equal(Vector3.forward, p.transform.forward);
-			Assert.Equal(0, p.render.anchors.Count);
+			Assert.Empty(p.render.anchors);
 			Host.Run(0.6f, dt);
 		}
 
@@ -130,7 +131,7 @@ public class MissionPlayTests : IDisposable
 		Press(new Vector3(200f, 5f, 458.5f));   // its body
 		GameObject anchor = p.render.nowAnchor;
 		Assert.NotNull(anchor.GetComponent<AnchorScript>());
-		Assert.Equal(1, p.render.anchors.Count);
+		Assert.Single(p.render.anchors);
 		a.transform.position += new Vector3(5f, 0f, 0f);   // it walks while the anchor flies
 		Assert.True(RunUntil(() => p.render.isStop, 0.5f));
 		Near(new Vector3(205f, 5f, 460f), anchor.transform.position);
@@ -149,17 +150,17 @@ public class MissionPlayTests : IDisposable
 		Host.Frame(dt);
 		Near(new Vector3(205f, 5f, 465f), anchor.transform.position);
 		Release();
-		Assert.Equal(0, p.render.anchors.Count);
+		Assert.Empty(p.render.anchors);
 		Assert.True(anchor == null);
 		Assert.Null(GameObject.Find("raserDist"));
 		Assert.Null(p.render.nowAnchor);
 		Assert.False(p.render.isStop || p.render.isAnchoredToKyojin);
 		Host.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(a.findNeck().transform.position) });   // Began
 		Host.Frame(dt);
-		Assert.Equal(1, p.render.anchors.Count);
+		Assert.Single(p.render.anchors);
 		Host.SetTouches();   // the finger lifted
 		Host.Frame(dt);
-		Assert.Equal(0, p.render.anchors.Count);
+		Assert.Empty(p.render.anchors);
 	}
 
 	[Fact]
@@ -179,7 +180,7 @@ public class MissionPlayTests : IDisposable
 		Press(a.findNeck().transform.position);
 		Drag(400f);
 		Assert.True(RunUntil(() => p.counterAttackingTime > 0f, 0.5f));
-		Assert.Equal(0, p.render.anchors.Count);
+		Assert.Empty(p.render.anchors);
 		Assert.True(RunUntil(() => a.isKilled, 1f));   // its NeckPoint touched
 		Assert.Same(normal, skin.material);
 		Assert.True(a.anim.GetBool("Death"));
