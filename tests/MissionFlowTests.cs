@@ -1,35 +1,15 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
 // A mission in the scene "main" from its first frame to the Ranking level, through GameManager as the scene
 // (example/MissionScene) joins it. Kills use Kyojin.killed, the game's own kill path.
-public class MissionFlowTests : IDisposable
+public class MissionFlowTests : MissionTests
 {
-	const float dt = 1f / 30f;
-	readonly CultureInfo culture = CultureInfo.CurrentCulture, uiCulture = CultureInfo.CurrentUICulture;
-
-	public void Dispose()
+	static new void Load(int mission)
 	{
-		CultureInfo.CurrentCulture = culture;
-		CultureInfo.CurrentUICulture = uiCulture;
-	}
-
-	static GameManager G { get { return GameManager.instance; } }
-
-	static void Load(int mission)
-	{
-		MissionPlayTests.Load(mission);   // a fresh start, English texts
+		MissionTests.Load(mission);
 		Host.Frame(dt);
-	}
-
-	/// <summary>Frames until the condition holds (false after max seconds of game time).</summary>
-	static bool RunUntil(Func<bool> done, float max, float step = dt)
-	{
-		for (float end = Time.time + max; !done(); Host.Frame(step))
-			if (Time.time > end) return false;
-		return true;
 	}
 
 	static bool Playing() { return G.back.activeSelf; }

@@ -1,48 +1,20 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
 // Play in the scene "main" (example/MissionScene) tapped with the host's mouse. What a job needs and the scene
 // lacks (a wall, water, "bal", "invisible") is added here; titans are moved where their AI (not run) would walk.
-public class MissionPlayTests : IDisposable
+public class MissionPlayTests : MissionTests
 {
-	const float dt = 1f / 30f;
-	readonly CultureInfo culture = CultureInfo.CurrentCulture, uiCulture = CultureInfo.CurrentUICulture;
-
-	public void Dispose()
-	{
-		CultureInfo.CurrentCulture = culture;
-		CultureInfo.CurrentUICulture = uiCulture;
-	}
-
-	static GameManager G { get { return GameManager.instance; } }
 	static MainChara P { get { return GameObject.Find("player").GetComponent<MainChara>(); } }
 	static Kyojin K(string name) { return GameObject.Find(name).GetComponent<Kyojin>(); }
 	static int Count { get { return Kyojin.kyojins.Count; } }
 	static Kyojin Nth(int i) { return ((GameObject)Kyojin.kyojins[i]).GetComponent<Kyojin>(); }
 
-	/// <summary>A mission loaded as after a fresh start: the last run left as the game leaves it, the host reset.</summary>
-	internal static void Load(int mission)
-	{
-		if (!ReferenceEquals(G, null)) G.destroyTheGame();   // the only reset of its start time
-		Host.Reset();
-		MainChara.isTouchEnabled = false;
-		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
-		MissionScene.Load(mission);
-	}
-
 	static void Play(int mission)
 	{
 		Load(mission);
 		Assert.True(RunUntil(() => G != null && G.back.activeSelf, 7f));
-	}
-
-	static bool RunUntil(Func<bool> done, float max, float step = dt)
-	{
-		for (float end = Time.time + max; !done(); Host.Frame(step))
-			if (Time.time > end) return false;
-		return true;
 	}
 
 	static void Press(Vector3 world)
