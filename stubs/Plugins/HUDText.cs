@@ -16,8 +16,6 @@ public class HUDText : MonoBehaviour
 	/// <summary>The entries still shown, oldest first.</summary>
 	public List<Entry> entries = new List<Entry>();
 
-	public bool isVisible { get { return entries.Count > 0; } }
-
 	public void Add (object text, Color color, float stayDuration)
 	{
 		Entry e = new Entry();

@@ -91,7 +91,5 @@ namespace UnityEngine
 			Vector3 s = localScale;
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 	}
 }
