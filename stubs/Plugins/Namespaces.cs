@@ -1,19 +1,19 @@
-// Stand-in for the outside packages only named in using directives (TouchScript, CoherentNoise, UnityTools): each namespace holds one empty internal marker type, since an empty namespace declaration does not make it usable in `using`.
-namespace TouchScript.Gestures { class NamespaceMarker {} }
-namespace CoherentNoise { class NamespaceMarker {} }
-namespace CoherentNoise.Generation { class NamespaceMarker {} }
-namespace CoherentNoise.Generation.Fractal { class NamespaceMarker {} }
-namespace CoherentNoise.Generation.Displacement { class NamespaceMarker {} }
-namespace CoherentNoise.Generation.Modification { class NamespaceMarker {} }
-namespace UnityTools { class NamespaceMarker {} }
-namespace UnityTools.Units { class NamespaceMarker {} }
-namespace UnityTools.Audio { class NamespaceMarker {} }
-namespace UnityTools.Library { class NamespaceMarker {} }
-namespace UnityTools.Devices { class NamespaceMarker {} }
-namespace UnityTools.Components { class NamespaceMarker {} }
-namespace UnityTools.Concurrency { class NamespaceMarker {} }
-namespace UnityTools.Animation { class NamespaceMarker {} }
-namespace UnityTools.Graphics { class NamespaceMarker {} }
-namespace UnityTools.Data { class NamespaceMarker {} }
-namespace UnityTools.Pooling { class NamespaceMarker {} }
-namespace UnityTools.Raycasts { class NamespaceMarker {} }
+// Stand-in for the outside packages only named in using directives (TouchScript, CoherentNoise, UnityTools): empty namespace declarations, enough for `using` within this one compilation.
+namespace TouchScript.Gestures { }
+namespace CoherentNoise { }
+namespace CoherentNoise.Generation { }
+namespace CoherentNoise.Generation.Fractal { }
+namespace CoherentNoise.Generation.Displacement { }
+namespace CoherentNoise.Generation.Modification { }
+namespace UnityTools { }
+namespace UnityTools.Units { }
+namespace UnityTools.Audio { }
+namespace UnityTools.Library { }
+namespace UnityTools.Devices { }
+namespace UnityTools.Components { }
+namespace UnityTools.Concurrency { }
+namespace UnityTools.Animation { }
+namespace UnityTools.Graphics { }
+namespace UnityTools.Data { }
+namespace UnityTools.Pooling { }
+namespace UnityTools.Raycasts { }

@@ -26,7 +26,6 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		// Reference identity (as the hash); a destroyed object also equals null.
 		public override bool Equals(object other) { return other is Object ? ReferenceEquals(this, other) : other == null && destroyed; }
@@ -136,12 +135,6 @@ namespace UnityEngine
 					foreach (Component c in g.components)
 						if (c is T) found.Add((T)(Object)c);
 			return found.ToArray();
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
 		}
 	}
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public Collision(Collider collider, params ContactPoint[] contacts) { this.collider = collider; this.contacts = contacts; }
 
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component
@@ -90,17 +89,6 @@ namespace UnityEngine
 
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f, height = 2f;
-		public int direction = 1;
-
-		internal override bool WorldBox(out Vector3 c, out Vector3 half, out Quaternion rotation)
-		{
-			float l = Mathf.Max(height * 0.5f, radius);
-			Vector3 h = direction == 0 ? new Vector3(l, radius, radius) : direction == 2 ? new Vector3(radius, radius, l) : new Vector3(radius, l, radius);
-			Place(center, h, out c, out half, out rotation);
-			return true;
-		}
 	}
 
 	[Flags]

@@ -46,11 +46,8 @@ namespace UnityEngine
 	{
 		public bool enableEmission = true;
 		public float emissionRate = 10f;
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	[System.Flags]
