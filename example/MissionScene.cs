@@ -119,7 +119,7 @@ public static class MissionScene
 	}
 
 	/// <summary>A scene object (under parent when given) with those components.</summary>
-	static GameObject Make(string name, GameObject parent, params Type[] components)
+	public static GameObject Make(string name, GameObject parent, params Type[] components)
 	{
 		GameObject o = new GameObject(name);
 		if (parent != null) o.transform.parent = parent.transform;

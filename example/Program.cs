@@ -1,13 +1,17 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// The start: `dotnet run --project example -- [mission]` loads the mission scene and plays it with taps, as a
-/// player would: a tap on the nearest titan's neck fires the anchor, a drag pulls the player in until the neck
-/// is hit (the drag shortens once the player is up at the neck; an anchor that lands off the neck is let go);
-/// a titan off screen is turned to with taps on the ground. A player who kills nothing for 60 s presses BACK.
+/// The start: `dotnet run --project example -- [mission 1..10]` goes through the game as a player meets it, with
+/// the game server stand-in in-process on a free loopback port. It loads the mission scene and plays it with
+/// taps: a tap on the nearest titan's neck fires the anchor, a drag pulls the player in until the neck is hit
+/// (the drag shortens once the player is up at the neck; an anchor that lands off the neck is let go); a titan
+/// off screen is turned to with taps on the ground. A player who kills nothing for 60 s presses BACK.
 /// Prints the subtitles and the HUD as they change (the elapsed time every 5 s) and the level it ends on.
+/// Then Ranking: the pop-up, the scores, a tap on the pop-up and the rows once loaded, then top; then the
+/// menu: play, and each mission tile open or locked.
 /// </summary>
 public static class Program
 {
@@ -15,12 +19,23 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		int mission = args.Length > 0 ? int.Parse(args[0]) : 1;
+		int mission = 1;
+		if (args.Length > 0 && (!int.TryParse(args[0], out mission) || mission < 1 || mission > 10))
+		{
+			Console.Error.WriteLine("usage: dotnet run --project example -- [mission 1..10]");
+			return 2;
+		}
 		TextWriter output = Console.Out;
-		Console.SetOut(TextWriter.Null);   // the scripts' own prints stay in Host.Log
+		Console.SetOut(TextWriter.Null);   // the scripts' own prints stay in Host.Log, the server's are dropped
 
 		Host.Reset();
-		MissionScene.Load(mission);
+		Server.Start(0, DataBaseAccesser.PASS, new string[0]);
+		DataBaseAccesser.SERVER = Server.Address;
+		// The levels the scripts load by name.
+		Host.OnLevel("main_minimal", MissionScene.Build);
+		Host.OnLevel("Ranking", RankingScene.Build);
+		Host.OnLevel("menu", MenuScene.Build);
+		MissionScene.Load(mission);   // and "main"
 		output.WriteLine("mission " + mission + ", level " + Application.loadedLevelName);
 		string sub = "", condition = "", count = "";
 		bool failed = false;
@@ -51,8 +66,51 @@ public static class Program
 		output.WriteLine(Stamp(Time.time) + "level " + Application.loadedLevelName + " (mission " + RankingUtils.missionNumber
 			+ ", time " + RankingUtils.time.ToString("F1") + ", titans killed " + RankingUtils.titan_standard + "+" + RankingUtils.titan_odds
 			+ ", mission_" + mission + " = " + PlayerPrefs.GetInt("mission_" + mission) + ")");
-		return Application.loadedLevelName == "Ranking" ? 0 : 1;
+		if (Application.loadedLevelName != "Ranking" || !Ranking(output)) return 1;
+		Menu(output);
+		return 0;
 	}
+
+	/// <summary>The Ranking scene: what it shows, a tap on the pop-up, the rows once loaded, then top.</summary>
+	static bool Ranking(TextWriter output)
+	{
+		Host.Frame(dt);
+		output.WriteLine(Stamp(Time.time) + "pop-up: " + Label("popLabel").Replace("\n", ", "));
+		output.WriteLine(Stamp(Time.time) + "current " + Label("CurrentScore") + ", high score " + Label("HighScore"));
+		output.WriteLine(Stamp(Time.time) + "tap on the pop-up");
+		GameObject.Find("pop").SendMessage("OnClick");
+		for (int n = 0; !RankingScene.Shown; n++)
+		{
+			if (n == 1000) { output.WriteLine(Stamp(Time.time) + "the ranking did not load"); return false; }
+			Host.Frame(dt);
+			Thread.Sleep(10);
+		}
+		output.WriteLine(Stamp(Time.time) + "ranking (week):");
+		if (RankingScene.Cell(0, "RankName") == "--") output.WriteLine("        (no rows)");
+		for (int i = 0; i < 50 && RankingScene.Cell(i, "RankName") != "--"; i++)
+			output.WriteLine("        " + RankingScene.Cell(i, "RankNum") + ". " + RankingScene.Cell(i, "RankName") + " " + RankingScene.Cell(i, "RankScore"));
+		output.WriteLine(Stamp(Time.time) + "top pressed");
+		GameObject.Find("RankingManager").SendMessage("topButton");
+		Host.Frame(dt);
+		output.WriteLine(Stamp(Time.time) + "level " + Application.loadedLevelName);
+		return Application.loadedLevelName == "menu";
+	}
+
+	/// <summary>The menu scene: play pressed, then each mission tile as it shows, open or locked.</summary>
+	static void Menu(TextWriter output)
+	{
+		Host.Run(1f, dt);
+		output.WriteLine(Stamp(Time.time) + "play pressed");
+		GameObject.Find("play").SendMessage("onClick");
+		Host.Run(2.2f, dt);
+		for (int i = 1; i <= 10; i++)
+		{
+			Texture tile = GameObject.Find("mission_" + i).GetComponent<GUITexture>().texture;
+			output.WriteLine("        mission " + i + (tile.name.StartsWith("mission_locked") ? " locked" : " open"));
+		}
+	}
+
+	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
 	static string Stamp(float t) { return "[" + t.ToString("F1").PadLeft(5) + "] "; }
 

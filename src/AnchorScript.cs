@@ -43,6 +43,8 @@ public class AnchorScript : MonoBehaviour {
 			render.AnchoredKyojin = null;
 		}
 		render.isAnchoredToKyojin = render.AnchoredKyojin != null;
+		// 着いたら地面を引かれる間は火花が出せる (速さ 5 未満で MainChara が消す)
+		MainChara.isSparkinable = true;
 
 		GameObject.Find("player").GetComponent<MainChara>().anchorAchieved(Vector3.Normalize(raserOrigin - dist));
 	}

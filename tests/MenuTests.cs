@@ -25,59 +25,10 @@ public class MenuTests
 		return ((Texture)tex).name;
 	}
 
-	static GameObject Model(string name)
-	{
-		GameObject m = Host.MakePrefab(name);
-		m.tag = name;
-		m.AddComponent<Animator>();
-		var body = new GameObject("Body");
-		body.AddComponent<SkinnedMeshRenderer>().material = new Material(Resources.Load<Material>("kyojin_normal"));
-		body.transform.parent = m.transform;
-		return m;
-	}
-
-	// The menu scene's objects as the scripts look them up; one frame runs every Start.
+	// The menu scene; one frame runs every Start.
 	static void Scene()
 	{
-		var cam = Obj("Main Camera", typeof(Camera), typeof(AudioSource), typeof(CameraBlur));
-		cam.tag = "MainCamera";
-		CameraBlur blur = cam.GetComponent<CameraBlur>();
-		blur.firstPos = new GameObject("pos1").transform;
-		blur.firstPos.position = cam.transform.position = new Vector3(0, 0, -10);
-		blur.secondPos = new GameObject("pos2").transform;
-		blur.secondPos.position = new Vector3(2, 1, -5);
-		Obj("Menu", typeof(menu));
-		Obj("SEManager", typeof(AudioSource));
-		Obj("RightMenuHiding", typeof(UIAnchor), typeof(RightMenuHiding));
-		Obj("missionView", typeof(UISprite));
-		Obj("specialView", typeof(UISprite));
-		Obj("slideBar", typeof(UIScrollBar)).GetComponent<UIScrollBar>().value = 0.7f;
-		Obj("play", typeof(playGameButton));
-		// The GUITexture tiles stay active (transparent until init), so they start with the scene.
-		Transform tiles = new GameObject("missionselect").transform;
-		for (int i = 1; i <= 10; i++)
-		{
-			GameObject t = Obj("mission_" + i, typeof(GUITexture), typeof(mission));
-			t.guiTexture.pixelInset = new Rect(0, 0, 100, 40);
-			t.transform.parent = tiles;
-			t.transform.position = new Vector3(0.5f, 1 - 0.08f * i, 0);
-		}
-		GameObject window = Obj("reviewWindow", typeof(ReviewWindow));
-		window.GetComponent<ReviewWindow>().back = new GameObject("reviewBack");
-		Obj("review", typeof(GUITexture), typeof(review)).transform.parent = window.transform;
-
-		foreach (string n in new[] { "Chara_Light", "Chara_Spot" }) Obj(n, typeof(Light));
-		foreach (string n in new[] { "name", "explain" }) Obj(n, typeof(UILabel));
-		foreach (string n in new[] { "select", "left", "right", "Character" }) new GameObject(n);
-		foreach (string n in new[] { "left_remove", "left_mikasa", "left_twitter", "left_quality", "quality_setting" }) Obj(n, typeof(UIAnchor));
-		var cs = Obj("CharactorSelect", typeof(CharactorSelect)).GetComponent<CharactorSelect>();
-		cs.mikasa_obj = Model("mikasa");
-		cs.christa_obj = Model("christa");
-		cs.elen_obj = Model("elen");
-		cs.levi_obj = Model("levi");
-		cs.disabledMat = Resources.Load<Material>("kyojin_chance");
-		foreach (string n in new[] { "check_high", "check_mid", "check_low" }) Obj(n, typeof(UIToggle)).GetComponent<UIToggle>().group = 1;
-		Obj("quality", typeof(qualityManager)).GetComponent<qualityManager>().charactorSelect = cs.gameObject;
+		MenuScene.Build();
 		Host.Frame();
 	}
 

@@ -118,6 +118,7 @@ public class MissionPlayTests : MissionTests
 		Host.Run(0.5f, dt);
 		Assert.Equal(300f, GuiManager.getDistance());
 		Assert.InRange(p.velocity.z, 10f, 20f);
+		Assert.True(p.spark.activeSelf);   // pulled along the ground at over 7
 		a.transform.position += new Vector3(0f, 0f, 5f);
 		Host.Frame(dt);
 		Near(new Vector3(205f, 5f, 465f), anchor.transform.position);
@@ -127,6 +128,9 @@ public class MissionPlayTests : MissionTests
 		Assert.Null(GameObject.Find("raserDist"));
 		Assert.Null(p.render.nowAnchor);
 		Assert.False(p.render.isStop || p.render.isAnchoredToKyojin);
+		Assert.True(RunUntil(() => p.velocity.magnitude < 5f, 3f, dt));
+		Host.Frame(dt);
+		Assert.False(p.spark.activeSelf || MainChara.isSparkinable);   // stopped
 		Host.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(a.findNeck().transform.position) });   // Began
 		Host.Frame(dt);
 		Assert.Single(p.render.anchors);

@@ -16,13 +16,19 @@ public abstract class MissionTests : IDisposable
 
 	protected static GameManager G { get { return GameManager.instance; } }
 
-	/// <summary>The last run left as the game leaves it, the host reset, English texts, then the mission loaded.</summary>
-	protected static void Load(int mission)
+	/// <summary>The last run left as the game leaves it, the host reset, English texts: as after a fresh start.</summary>
+	protected static void FreshStart()
 	{
 		if (!ReferenceEquals(G, null)) G.destroyTheGame();   // the only reset of its start time
 		Host.Reset();
 		MainChara.isTouchEnabled = false;
 		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+	}
+
+	/// <summary>A fresh start, then the mission loaded.</summary>
+	protected static void Load(int mission)
+	{
+		FreshStart();
 		MissionScene.Load(mission);
 	}
 

@@ -1,25 +1,24 @@
 using System;
+using System.Globalization;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The Ranking scene and the follow campaign against the game server stand-in, run in-process on a free port.
+// The Ranking scene and the follow campaign against the game server stand-in, run in-process on a free port,
+// in the invariant culture (the times the game writes and parses), whatever the machine's.
 public class RankingTests : IDisposable
 {
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 	HttpListener server;
 	GameObject scroll, pop, manager;
 
 	public RankingTests()
 	{
 		Host.Reset();
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		DataBaseAccesser.SERVER = "http://127.0.0.1:" + port + "/";
-		server = Server.Start(port, DataBaseAccesser.PASS, new[] { "alice" });
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		server = Server.Start(0, DataBaseAccesser.PASS, new[] { "alice" });
+		DataBaseAccesser.SERVER = Server.Address;
 		GameManager.isGameClear = popManager.popShowing = popManager.finishFlag = false;
 		RankingManager.rankingViewMode = RankingManager.MODE_WEEK;
 		RankingUtils.mode = RankingUtils.MODE_USUAL;
@@ -27,51 +26,32 @@ public class RankingTests : IDisposable
 		RankingUtils.time = 65.5f;
 	}
 
-	public void Dispose() { server.Close(); }
-
-	static string Db(string sql)
+	public void Dispose()
 	{
-		return Server.Handle("singeki/app/database/database.php", "p=" + DataBaseAccesser.PASS + "&s=" + Uri.EscapeDataString(sql));
+		server.Close();
+		CultureInfo.CurrentCulture = culture;
 	}
 
+	// A row of this week's ranking of mission 3, seeded on the stand-in's database.
 	static void Rank(string name, float time, string id)
 	{
-		Db("INSERT INTO melvolor_ranking.TOBATSURANK VALUES ('" + name + "', " + time + ", '" + id + "', '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "', 'mi_new_3')");
+		Server.Query("INSERT INTO melvolor_ranking.TOBATSURANK VALUES ($0, $1, $2, $3, $4)", name, time, id, DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), "mi_new_3");
 	}
 
-	static GameObject UI<T>(string name, GameObject parent = null) where T : Component
+	// The Ranking scene and its first frame; without the pop-up, the rows show as soon as they load.
+	void Scene(bool withPop = true)
 	{
-		GameObject g = new GameObject(name);
-		g.AddComponent<T>();
-		if (parent != null) g.transform.parent = parent.transform;
-		return g;
-	}
-
-	// The objects the Ranking scene holds, then its first frame.
-	void Scene(bool withPop)
-	{
-		scroll = UI<UIGrid>("ScrollView01");
-		GameObject cell = UI<UISprite>("Cell01", scroll);
-		foreach (string part in new[] { "RankNum", "RankName", "RankScore" }) UI<UILabel>(part, cell);
-		UI<UISprite>("BackGround");
-		UI<UILabel>("CurrentScore");
-		UI<UILabel>("HighScore");
-		UI<UILabel>("InputText", UI<UIInput>("InputField"));
-		UI<UISprite>("rank_week");
-		UI<UISprite>("rank_all");
-		if (withPop)
-		{
-			pop = new GameObject("pop");
-			UI<UILabel>("popLabel", pop);
-			pop.AddComponent<popManager>();
-		}
-		manager = UI<RankingManager>("RankingManager");
+		RankingScene.Build();
+		scroll = GameObject.Find("ScrollView01");
+		pop = GameObject.Find("pop");
+		manager = GameObject.Find("RankingManager");
+		pop.SetActive(withPop);
 		Host.Frame();
 	}
 
 	static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-	string Cell(int i, string part) { return scroll.transform.GetChild(i).FindChild(part).GetComponent<UILabel>().text; }
-	bool Shown { get { return scroll.transform.GetChild(0).gameObject.activeSelf; } }
+	static string Cell(int i, string part) { return RankingScene.Cell(i, part); }
+	static bool Shown { get { return RankingScene.Shown; } }
 
 	// Frames until the load the scene waits for has ended and shows, bounded.
 	static void Until(Func<bool> done)
@@ -93,7 +73,7 @@ public class RankingTests : IDisposable
 		RankingUtils.titan_odds = 2;
 		RankingUtils.rings = 3;
 		Rank("taro", 30.5f, "other");
-		Scene(true);
+		Scene();
 		Assert.Equal("通常種 : 5\n奇行種 : 2\nリング : 3", Text("popLabel"));
 		Until(() => Cell(0, "RankName") == "taro");
 		Host.Frame();
@@ -112,7 +92,7 @@ public class RankingTests : IDisposable
 		Rank("taro", 30.5f, "other");
 		Rank("hanako", 100f, Host.DeviceId);
 		GameManager.isGameClear = true;
-		Scene(true);
+		Scene();
 		Assert.Equal("1:05.5", Text("CurrentScore"));
 		Assert.Equal("1:05.5", Text("HighScore"));
 		Assert.Equal(65.5f, PlayerPrefs.GetFloat("HighScore_new_mi_3"));
@@ -123,8 +103,8 @@ public class RankingTests : IDisposable
 		Assert.Equal(new[] { "2", "hanako", "1:05.5" }, new[] { Cell(1, "RankNum"), Cell(1, "RankName"), Cell(1, "RankScore") });
 		Assert.Equal(new[] { "--", "--", "--" }, new[] { Cell(49, "RankNum"), Cell(49, "RankName"), Cell(49, "RankScore") });
 		Assert.Equal(50, scroll.transform.childCount);
-		Assert.Equal("hanako,65.5,mi_new_3", Db("SELECT name, time, mission FROM melvolor_ranking.TOBATSU1 WHERE id = '" + Host.DeviceId + "'"));
-		Assert.Equal("65.5", Db("SELECT time FROM melvolor_ranking.TOBATSURANK WHERE id = '" + Host.DeviceId + "'"));
+		Assert.Equal("hanako,65.5,mi_new_3", Server.Query("SELECT name, time, mission FROM melvolor_ranking.TOBATSU1 WHERE id = $0", Host.DeviceId));
+		Assert.Equal("65.5", Server.Query("SELECT time FROM melvolor_ranking.TOBATSURANK WHERE id = $0", Host.DeviceId));
 	}
 
 	[Fact]
@@ -166,8 +146,10 @@ public class RankingTests : IDisposable
 	{
 		Rank("taro", 30.5f, "other");
 		GameManager.isGameClear = true;
-		Scene(false);
-		Until(() => Db("SELECT name FROM melvolor_ranking.TOBATSURANK WHERE id = '" + Host.DeviceId + "'") == "guest");
+		Scene();
+		pop.SendMessage("OnClick");
+		Until(() => Shown);
+		Assert.Equal("guest", Cell(1, "RankName"));
 		UILabel typed = GameObject.Find("InputText").GetComponent<UILabel>();
 		foreach (string[] c in new[] { new[] { "abcdefgh", "七文字以下で入力してください。" }, new[] { "taro", "既に使用されている名前です。" } })
 		{
@@ -184,7 +166,7 @@ public class RankingTests : IDisposable
 		typed.text = "hanako";
 		manager.SendMessage("submitButton");
 		Assert.Equal("hanako", PlayerPrefs.GetString("PlayerName"));
-		Assert.Equal("hanako", Db("SELECT name FROM melvolor_ranking.TOBATSURANK WHERE id = '" + Host.DeviceId + "'"));
+		Assert.Equal("hanako", Server.Query("SELECT name FROM melvolor_ranking.TOBATSURANK WHERE id = $0", Host.DeviceId));
 		Until(() => Shown);
 		Assert.Equal("hanako", Cell(1, "RankName"));
 	}
@@ -213,8 +195,8 @@ public class RankingTests : IDisposable
 	static GameObject Campaign()
 	{
 		foreach (string name in new[] { "1", "succeed", "error" }) new GameObject(name);
-		UI<UILabel>("twitterLabel");
-		GameObject twitter = UI<TwitterManager>("TwitterManager");
+		MissionScene.Make("twitterLabel", null, typeof(UILabel));
+		GameObject twitter = MissionScene.Make("TwitterManager", null, typeof(TwitterManager));
 		Host.Frame();
 		return twitter;
 	}
@@ -256,11 +238,11 @@ public class RankingTests : IDisposable
 	[Fact]
 	public void DataBaseAccesserSplitsRowsAndFailsOnAWrongPassword()
 	{
-		Assert.Empty(DataBaseAccesser.http2dataSync("INSERT INTO melvolor_ranking.TOBATSU1 VALUES ('a', 2.5, 'x', '', 'm'), ('b', 1.5, 'y', '', 'm')"));
+		Server.Query("INSERT INTO melvolor_ranking.TOBATSU1 (name, time) VALUES ($0, $1), ($2, $3)", "a", 2.5, "b", 1.5);
 		string[] rows = DataBaseAccesser.http2dataSync("SELECT name, time FROM melvolor_ranking.TOBATSU1 ORDER BY time");
 		Assert.Equal(new[] { "b,1.5", "a,2.5" }, rows);
 		Assert.Equal(new[] { "a", "2.5" }, DataBaseAccesser.splitRecord(rows[1]));
-		Assert.Empty(DataBaseAccesser.http2dataSync("SELECT name FROM melvolor_ranking.TOBATSU1 WHERE mission = 'none'"));
+		Assert.Empty(DataBaseAccesser.http2dataSync("DELETE FROM melvolor_ranking.TOBATSU1"));
 		string pass = DataBaseAccesser.PASS;
 		DataBaseAccesser.PASS = "wrong";
 		try { Assert.Null(DataBaseAccesser.http2dataSync("SELECT name FROM melvolor_ranking.TOBATSU1")); }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -31,9 +32,15 @@ public class RulesTests
 	[Fact]
 	public void TimeStringPadsSecondsUnderTen()
 	{
-		Assert.Equal("0:09.5", RankingUtils.getTimeString(9.5f));
-		Assert.Equal("1:05.5", RankingUtils.getTimeString(65.5f));
-		Assert.Equal("2:15.5", RankingUtils.getTimeString(135.5f));
+		CultureInfo machine = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;   // the decimal point, whatever the machine's
+		try
+		{
+			Assert.Equal("0:09.5", RankingUtils.getTimeString(9.5f));
+			Assert.Equal("1:05.5", RankingUtils.getTimeString(65.5f));
+			Assert.Equal("2:15.5", RankingUtils.getTimeString(135.5f));
+		}
+		finally { CultureInfo.CurrentCulture = machine; }
 	}
 
 	[Fact]

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Microsoft.Data.Sqlite;
@@ -19,8 +20,18 @@ public static class Server {
 	static SqliteConnection db;
 	static string password;
 	static string[] followers;
+	// What the running server serves: http://127.0.0.1:<port>/
+	public static string Address;
 
+	// Port 0 takes a free loopback port (in-process callers).
 	public static HttpListener Start(int port, string password, string[] followers) {
+		if (port == 0) {
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
+		Address = "http://127.0.0.1:" + port + "/";
 		Server.password = password;
 		Server.followers = followers;
 		// The ranking database is a shared in-memory one: created here from schema.sql, kept alive by keeper.
@@ -28,12 +39,12 @@ public static class Server {
 		keeper = new SqliteConnection("Data Source=" + name + ";Mode=Memory;Cache=Shared");
 		keeper.Open();
 		Run(keeper, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "schema.sql")), null);
-		db = new SqliteConnection("Data Source=file::memory:"); // a file: name lets ATTACH take the URI below
+		db = new SqliteConnection("Data Source=file::memory:;Pooling=False"); // a file: name lets ATTACH take the URI below; unpooled, so each start attaches anew
 		db.Open();
 		Run(db, "ATTACH DATABASE $file AS melvolor_ranking", "file:" + name + "?mode=memory&cache=shared");
 
 		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Prefixes.Add(Address);
 		listener.Start();
 		new Thread(() => {
 			while (true) {
@@ -83,24 +94,33 @@ public static class Server {
 			Console.WriteLine(path + " wrong password -> <ERROR>");
 			return "<ERROR>";
 		}
-		List<string> rows = new List<string>();
+		string answer;
 		try {
-			lock (db) {
-				SqliteCommand command = db.CreateCommand();
-				command.CommandText = s;
-				using (SqliteDataReader reader = command.ExecuteReader()) {
-					while (reader.Read()) {
-						string[] columns = new string[reader.FieldCount];
-						for (int i = 0; i < columns.Length; i++) columns[i] = Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
-						rows.Add(string.Join(",", columns));
-					}
-				}
-			}
+			answer = Query(s);
 		} catch (SqliteException e) {
 			Console.WriteLine(path + " " + s + " -> <ERROR>" + e.Message);
 			return "<ERROR>" + e.Message;
 		}
-		Console.WriteLine(path + " " + s + " -> " + rows.Count + " rows");
+		Console.WriteLine(path + " " + s + " -> " + (answer.Length == 0 ? 0 : answer.Split("<BR>").Length) + " rows");
+		return answer;
+	}
+
+	// Runs sql on the database with values bound to $0, $1...: rows joined by <BR>, columns by ",".
+	// The way in for in-process callers that seed or read the rows.
+	public static string Query(string sql, params object[] values) {
+		List<string> rows = new List<string>();
+		lock (db) {
+			SqliteCommand command = db.CreateCommand();
+			command.CommandText = sql;
+			for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("$" + i, values[i]);
+			using (SqliteDataReader reader = command.ExecuteReader()) {
+				while (reader.Read()) {
+					string[] columns = new string[reader.FieldCount];
+					for (int i = 0; i < columns.Length; i++) columns[i] = Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
+					rows.Add(string.Join(",", columns));
+				}
+			}
+		}
 		return string.Join("<BR>", rows);
 	}
 }
@@ -110,7 +130,7 @@ public static class Program {
 		string[] followers = new string[Math.Max(0, args.Length - 2)];
 		Array.Copy(args, 2, followers, 0, followers.Length);
 		Server.Start(int.Parse(args[0]), args[1], followers);
-		Console.WriteLine("Listening on http://127.0.0.1:" + args[0] + "/");
+		Console.WriteLine("Listening on " + Server.Address);
 		Thread.Sleep(Timeout.Infinite);
 	}
 }
