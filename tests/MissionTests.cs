@@ -1,28 +1,19 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 
-// What the mission tests share: a mission loaded as after a fresh start, frames until a condition, the culture put back.
-public abstract class MissionTests : IDisposable
+// What the mission tests share: a mission loaded as after a fresh start, frames until a condition.
+public abstract class MissionTests
 {
 	protected const float dt = 1f / 30f;
-	readonly CultureInfo culture = CultureInfo.CurrentCulture, uiCulture = CultureInfo.CurrentUICulture;
-
-	public void Dispose()
-	{
-		CultureInfo.CurrentCulture = culture;
-		CultureInfo.CurrentUICulture = uiCulture;
-	}
 
 	protected static GameManager G { get { return GameManager.instance; } }
 
-	/// <summary>The last run left as the game leaves it, the host reset, English texts: as after a fresh start.</summary>
+	/// <summary>The last run left as the game leaves it and the host reset: as after a fresh start.</summary>
 	protected static void FreshStart()
 	{
 		if (!ReferenceEquals(G, null)) G.destroyTheGame();   // the only reset of its start time
 		Host.Reset();
 		MainChara.isTouchEnabled = false;
-		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
 	}
 
 	/// <summary>A fresh start, then the mission loaded.</summary>

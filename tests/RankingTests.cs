@@ -1,22 +1,18 @@
 using System;
-using System.Globalization;
 using System.Net;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The Ranking scene and the follow campaign against the game server stand-in, run in-process on a free port,
-// in the invariant culture (the times the game writes and parses), whatever the machine's.
+// The Ranking scene and the follow campaign against the game server stand-in, run in-process on a free port.
 public class RankingTests : IDisposable
 {
-	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 	HttpListener server;
 	GameObject scroll, pop, manager;
 
 	public RankingTests()
 	{
 		Host.Reset();
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		server = Server.Start(0, DataBaseAccesser.PASS, new[] { "alice" });
 		DataBaseAccesser.SERVER = Server.Address;
 		GameManager.isGameClear = popManager.popShowing = popManager.finishFlag = false;
@@ -26,11 +22,7 @@ public class RankingTests : IDisposable
 		RankingUtils.time = 65.5f;
 	}
 
-	public void Dispose()
-	{
-		server.Close();
-		CultureInfo.CurrentCulture = culture;
-	}
+	public void Dispose() { server.Close(); }
 
 	// A row of this week's ranking of mission 3, seeded on the stand-in's database.
 	static void Rank(string name, float time, string id)

@@ -4,6 +4,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+// Every test runs in the invariant culture (English texts, "." in the times the game writes and parses), whatever the machine's.
+static class InvariantCulture
+{
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void Pin() { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture; }
+}
+
 // The rules the jobs rest on: level table, time string, goal area, vector helpers.
 public class RulesTests
 {
@@ -32,15 +39,9 @@ public class RulesTests
 	[Fact]
 	public void TimeStringPadsSecondsUnderTen()
 	{
-		CultureInfo machine = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;   // the decimal point, whatever the machine's
-		try
-		{
-			Assert.Equal("0:09.5", RankingUtils.getTimeString(9.5f));
-			Assert.Equal("1:05.5", RankingUtils.getTimeString(65.5f));
-			Assert.Equal("2:15.5", RankingUtils.getTimeString(135.5f));
-		}
-		finally { CultureInfo.CurrentCulture = machine; }
+		Assert.Equal("0:09.5", RankingUtils.getTimeString(9.5f));
+		Assert.Equal("1:05.5", RankingUtils.getTimeString(65.5f));
+		Assert.Equal("2:15.5", RankingUtils.getTimeString(135.5f));
 	}
 
 	[Fact]
