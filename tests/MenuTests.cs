@@ -7,12 +7,7 @@ using Xunit;
 // The menu scene's jobs (issue 5), run through the scene's own scripts.
 public class MenuTests
 {
-	static GameObject Obj(string name, params Type[] types)
-	{
-		var g = new GameObject(name);
-		foreach (Type t in types) g.AddComponent(t);
-		return g;
-	}
+	static GameObject Obj(string name, params Type[] types) { return MissionScene.Make(name, null, types); }
 
 	static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 	static float X(string name) { return Get<UIAnchor>(name).relativeOffset.x; }

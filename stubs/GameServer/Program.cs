@@ -94,20 +94,24 @@ public static class Server {
 			Console.WriteLine(path + " wrong password -> <ERROR>");
 			return "<ERROR>";
 		}
-		string answer;
+		List<string> rows;
 		try {
-			answer = Query(s);
+			rows = Rows(s);
 		} catch (SqliteException e) {
 			Console.WriteLine(path + " " + s + " -> <ERROR>" + e.Message);
 			return "<ERROR>" + e.Message;
 		}
-		Console.WriteLine(path + " " + s + " -> " + (answer.Length == 0 ? 0 : answer.Split("<BR>").Length) + " rows");
-		return answer;
+		Console.WriteLine(path + " " + s + " -> " + rows.Count + " rows");
+		return string.Join("<BR>", rows);
 	}
 
 	// Runs sql on the database with values bound to $0, $1...: rows joined by <BR>, columns by ",".
 	// The way in for in-process callers that seed or read the rows.
 	public static string Query(string sql, params object[] values) {
+		return string.Join("<BR>", Rows(sql, values));
+	}
+
+	static List<string> Rows(string sql, params object[] values) {
 		List<string> rows = new List<string>();
 		lock (db) {
 			SqliteCommand command = db.CreateCommand();
@@ -121,7 +125,7 @@ public static class Server {
 				}
 			}
 		}
-		return string.Join("<BR>", rows);
+		return rows;
 	}
 }
 
