@@ -24,11 +24,11 @@ public class DataBaseAccesser : MonoBehaviour {
 		return chars;
 	}
 	public static bool isFollowing(string twitterID) {
-		return request (TWITTER, Uri.EscapeUriString("name=" + twitterID)).Equals("true");
+		return request (TWITTER, "name=" + Uri.EscapeDataString(twitterID)).Equals("true");
 	}
 
 	public static string[] http2dataSync(string sql) {
-		string postContent = "p=" + PASS + "&s=" + Uri.EscapeUriString(sql); // set POST data !
+		string postContent = "p=" + PASS + "&s=" + Uri.EscapeDataString(sql); // set POST data !
 
 		string response = request (FILE, postContent);
 

@@ -511,9 +511,8 @@ public class GameManager : MonoBehaviour {
 					}
 				}else if(MissionCode == 10){
 					elapsed.text += " / 480";
-					// Compares the formatted text so the clear fires only within the frame that
-					// rounds to 480.0; a frame gap across that window misses it.
-					if(_elapsedTime.ToString("F1").Equals("480.0")){
+					// Clears on the first frame at or past 480 seconds.
+					if(_elapsedTime >= 480f){
 						clearGame();
 					}
 				}
@@ -556,8 +555,8 @@ public class GameManager : MonoBehaviour {
 	void onRetry () {
 		Time.timeScale = 1.0f;
 		if(isGameClear || isGameOver || finalContinue){
-			destroyTheGame();
 			goRanking();
+			destroyTheGame();
 		}else{
 			destroyTheGame();
 			restartGame();

@@ -334,9 +334,9 @@ public class MainChara : MonoBehaviour {
 
         if (isJumping)
         {
-            // Uses lockedKyojinNeck, so superJump must only be used with a lock. The jump ends
-            // once the player is falling and is more than 5 below the neck.
-            if (lockedKyojinNeck.transform.position.y - transform.position.y > 5 && velocity.y < 0)
+            // superJump must start with a lock. The jump ends once the lock is gone, or once the
+            // player is falling and is more than 5 below the neck.
+            if (lockedKyojinNeck == null || lockedKyojinNeck.transform.position.y - transform.position.y > 5 && velocity.y < 0)
             {
                 isJumping = false;
 

@@ -236,9 +236,9 @@ public class RankingManager : MonoBehaviour {
 		print (dt.ToString ("yyyy/MM/dd HH:mm:ss"));
 
 		connecting = true;
-		string[] result = DataBaseAccesser.http2dataSync ("SELECT * FROM `melvolor_ranking`.`TOBATSURANK` WHERE date > " + 
-		                                                  dt.ToString("yyyy-MM-dd") + 
-		                                                  " and mission = '" + 
+		string[] result = DataBaseAccesser.http2dataSync ("SELECT * FROM `melvolor_ranking`.`TOBATSURANK` WHERE date > '" + 
+		                                                  dt.ToString("yyyy/MM/dd HH:mm:ss") + 
+		                                                  "' and mission = '" + 
 		                                                  (RankingUtils.mode != RankingUtils.MODE_USUAL ? "sp_" : "mi_") + 
 		                                                  "new_" + 
 		                                                  RankingUtils.missionNumber + 

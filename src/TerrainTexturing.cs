@@ -29,13 +29,14 @@ public class TerrainTexturing
         {
             for (float x = 0.0f; x < terrainData.alphamapWidth; x++)
             {
-                float height = terrainData.GetHeight((int)y, (int)x);        
+                // The alphamap position as a share of the terrain, for the heightmap samples there.
+                float xx = y / (terrainData.alphamapHeight - 1);
+                float yy = x / (terrainData.alphamapWidth - 1);
+                float height = terrainData.GetHeight((int)(xx * (terrainData.heightmapWidth - 1) + 0.5f), (int)(yy * (terrainData.heightmapHeight - 1) + 0.5f));        
 
                 // Height is divided by terrain height, so a value of 0 to 1 goes to heightCurve.
                 float normalizedheight = height / terrainheight;        
 
-                float xx = y / terrainData.heightmapWidth;
-                float yy = x / terrainData.heightmapHeight;
                 float steepness = terrainData.GetSteepness(xx, yy);       
                 // Steepness in degrees is mapped to 0 to 1, so 45° gives 0.5.
                 float normalizedsteepness = steepness / 90.0f;

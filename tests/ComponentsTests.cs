@@ -232,6 +232,13 @@ public class ComponentsTests
 		Assert.Same(bump, Shader.GetGlobalTexture("_Bump0"));
 		Assert.Equal(3, Shader.GetGlobalTexture("_Bump1").width);
 		Assert.Equal(3, Shader.GetGlobalTexture("_Bump2").width);
+
+		// A finer alphamap than the heightmap samples the heights at the same place on the terrain.
+		Terrain.activeTerrain.terrainData = data = new TerrainData { heights = data.heights, size = data.size, alphamapResolution = 5 };
+		TerrainTexturing.GenerateTexture(layers);
+		a = data.GetAlphamaps(0, 0, 5, 5);
+		Assert.Equal(0.25f * (1 - 0.5f), a[2, 2, 1], 3);   // the middle: heightmap column 1
+		Assert.Equal(0.5f * (1 - 0.5f), a[2, 4, 1], 3);    // the edge: heightmap column 2
 	}
 
 	[Fact]

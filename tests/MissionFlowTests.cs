@@ -72,6 +72,7 @@ public class MissionFlowTests : MissionTests
 	{
 		Load(3);
 		Assert.True(RunUntil(Playing, 7f));
+		float playing = Time.time;
 		((GameObject)Kyojin.kyojins[0]).transform.position = new Vector3(30f, 0f, 790f);
 		Host.Frame(dt);
 		Assert.True(GameManager.isGameOverWithGoal);
@@ -81,6 +82,8 @@ public class MissionFlowTests : MissionTests
 		Assert.True(G.failed.activeSelf);
 		Assert.Equal("MISSION FAILED", G.failed.GetComponent<UILabel>().text);
 		Assert.Equal("BACK", G.retry.text);
+		Assert.True(MissionScene.Click("o_retry", "onRetry"));
+		Assert.InRange(RankingUtils.time, 0f, Time.time - playing);   // the time played, not the clock
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Ranking", 5f));
 		Assert.Equal(3, RankingUtils.missionNumber);
 		Assert.Equal(0, PlayerPrefs.GetInt("mission_3"));
@@ -164,5 +167,11 @@ public class MissionFlowTests : MissionTests
 		Assert.Equal(100, PlayerPrefs.GetInt("mission_10"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Ranking", 15f));
 		Assert.Equal(10, RankingUtils.missionNumber);
+
+		Load(10);   // a frame hitch across 480 s clears too
+		Assert.True(RunUntil(Playing, 7f));
+		Host.Run(479f, 0.5f);
+		Assert.True(RunUntil(() => GameManager.isGameClear, 2f, 0.4f));   // 479.4, 479.8, 480.2
+		Assert.InRange(GameManager.clearedTime, 480f, 480.4f);
 	}
 }

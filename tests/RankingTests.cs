@@ -24,10 +24,10 @@ public class RankingTests : IDisposable
 
 	public void Dispose() { server.Close(); }
 
-	// A row of this week's ranking of mission 3, seeded on the stand-in's database.
-	static void Rank(string name, float time, string id)
+	// A row of the ranking of mission 3, seeded on the stand-in's database: of this week, or days ago.
+	static void Rank(string name, float time, string id, int daysAgo = 0)
 	{
-		Server.Query("INSERT INTO melvolor_ranking.TOBATSURANK VALUES ($0, $1, $2, $3, $4)", name, time, id, DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), "mi_new_3");
+		Server.Query("INSERT INTO melvolor_ranking.TOBATSURANK VALUES ($0, $1, $2, $3, $4)", name, time, id, DateTime.Now.AddDays(-daysAgo).ToString("yyyy/MM/dd HH:mm:ss"), "mi_new_3");
 	}
 
 	// The Ranking scene and its first frame; without the pop-up, the rows show as soon as they load.
@@ -115,20 +115,22 @@ public class RankingTests : IDisposable
 	[Fact]
 	public void WeekAndAllReloadAndMarkTheirButtonOnce()
 	{
+		Rank("shiro", 5f, "o", 8);   // older than a week: in all only
 		Scene(false);
 		Until(() => Shown);
+		Assert.Equal("--", Cell(0, "RankName"));
 		Rank("jiro", 20f, "j");
 		manager.SendMessage("rankAllButton");
 		Assert.Equal(new[] { "weekly", "all_red" }, new[] { Sprite("rank_week"), Sprite("rank_all") });
 		Until(() => Shown);
-		Assert.Equal("jiro", Cell(0, "RankName"));
+		Assert.Equal(new[] { "shiro", "jiro" }, new[] { Cell(0, "RankName"), Cell(1, "RankName") });
 		Rank("saburo", 10f, "s");
 		manager.SendMessage("rankAllButton");
 		Assert.True(Shown);
 		manager.SendMessage("rankWeekButton");
 		Assert.Equal(new[] { "weekly_red", "all" }, new[] { Sprite("rank_week"), Sprite("rank_all") });
 		Until(() => Shown);
-		Assert.Equal("saburo", Cell(0, "RankName"));
+		Assert.Equal(new[] { "saburo", "jiro" }, new[] { Cell(0, "RankName"), Cell(1, "RankName") });
 		manager.SendMessage("rankWeekButton");
 		Assert.True(Shown);
 	}
@@ -155,12 +157,12 @@ public class RankingTests : IDisposable
 			Assert.Empty(Host.Labels);
 		}
 		Assert.Equal("", PlayerPrefs.GetString("PlayerName"));
-		typed.text = "hanako";
+		typed.text = "ha+na&k";   // reaches the server as typed
 		manager.SendMessage("submitButton");
-		Assert.Equal("hanako", PlayerPrefs.GetString("PlayerName"));
-		Assert.Equal("hanako", Server.Query("SELECT name FROM melvolor_ranking.TOBATSURANK WHERE id = $0", Host.DeviceId));
+		Assert.Equal("ha+na&k", PlayerPrefs.GetString("PlayerName"));
+		Assert.Equal("ha+na&k", Server.Query("SELECT name FROM melvolor_ranking.TOBATSURANK WHERE id = $0", Host.DeviceId));
 		Until(() => Shown);
-		Assert.Equal("hanako", Cell(1, "RankName"));
+		Assert.Equal("ha+na&k", Cell(1, "RankName"));
 	}
 
 	[Fact]
