@@ -61,7 +61,7 @@ public class Appear : MonoBehaviour {
 	
 	public static void moveUI(GameObject target, float interval, float delay, int moveMode) {
 		//オブジェクト作成
-		GameObject Mover = (GameObject)Instantiate(new GameObject());
+		GameObject Mover = new GameObject();
 		//コンポーネント追加
 		Appear mover = Mover.AddComponent<Appear>();
 		

@@ -194,12 +194,12 @@ public class Kyojin : MonoBehaviour {
 					setArmActive(anim.GetBool("CanAttack"));
 
 					// The branches are checked in order. A fast approach within 30 degrees picks
-					// one of two swings by a coin flip, and a separate Random.value is drawn for
-					// each test.
-					if(0<theta && theta <= 30 && Random.value < 0.5 && velocity >= minT){
+					// one of two swings by one coin flip.
+					float coin = Random.value;
+					if(0<theta && theta <= 30 && coin < 0.5 && velocity >= minT){
 						anim.SetInteger("AttackType",ODD_HURIOROSHI);
 						anim.SetBool("willAttack", true);
-					}else if(0<theta && theta <= 30 && Random.value >= 0.5 && velocity >= minT){
+					}else if(0<theta && theta <= 30 && coin >= 0.5 && velocity >= minT){
 						anim.SetInteger("AttackType",ODD_RALIAT_RIGHT);
 						anim.SetBool("willAttack", true);
 					}else if(0<theta && theta < 30 && maxT < velocity && velocity <= minT){
@@ -238,9 +238,9 @@ public class Kyojin : MonoBehaviour {
 			if(!anim.GetBool("chaseTrigger") && isInFollowState && prev_q_effect + 1.0f < Time.time){
 				GameObject obj = GameObject.Find("Question");
 				anim.SetTrigger("cannot");
-				// A new UIFollowTarget is added every time the target is lost, so components build
-				// up on the "Question" object.
-				UIFollowTarget follow = obj.AddComponent<UIFollowTarget>();
+				// The "Question" object keeps one UIFollowTarget, pointed at this enemy each time.
+				UIFollowTarget follow = obj.GetComponent<UIFollowTarget>();
+				if(follow == null) follow = obj.AddComponent<UIFollowTarget>();
 				follow.target = findNeck().transform;
 				follow.gameCamera = Camera.main;
 				follow.uiCamera = GameObject.Find("UI_Camera").GetComponent<Camera>();
@@ -516,7 +516,7 @@ public class Kyojin : MonoBehaviour {
 								correctVector = new Vector3(transform.forward.x>0 ? 1 : -1, 0,0);
 							else
 								correctVector = new Vector3(0,0,transform.forward.z>0 ? 1 : -1);
-							slerpTurnTo(correctVector,0.08f);
+							slerpTurnTo(transform.position + correctVector,0.08f);
 						}
 					}
 					if(willChase && !isOdd){

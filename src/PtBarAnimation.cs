@@ -77,11 +77,14 @@ public class PtBarAnimation : MonoBehaviour {
 		}
 
 		target.value = x;
+		if (Time.time > endTime) {
+			Destroy(this.gameObject);
+		}
 	}
 
 	public static void Move(GameObject targetObj, double start, double end, float delay, float interval, int loop){
 		//オブジェクト作成
-		GameObject Mover = (GameObject)Instantiate(new GameObject());
+		GameObject Mover = new GameObject();
 		//コンポーネント追加
 		PtBarAnimation mover = Mover.AddComponent<PtBarAnimation>();
 		

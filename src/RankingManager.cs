@@ -127,7 +127,7 @@ public class RankingManager : MonoBehaviour {
 				showad = true;
 			}
 			
-			if (((int)Time.time % 15 == 0) && Time.time - (int)Time.time < 0.1f) {
+			if (((int)Time.time % 15 == 0) && Time.time - (int)Time.time < Time.deltaTime) {
 				imobManager.showIntersticial();
 				print("showInterStitial");
 			}
@@ -245,8 +245,8 @@ public class RankingManager : MonoBehaviour {
 		                                                  "' ORDER BY time asc LIMIT 50");
 		connecting = false;
 		if (result != null) {
-			rankingExhibiting=true;
 			resultRank =  result;
+			rankingExhibiting=true;
 		}
 	}
 	//--- All ----------------------
@@ -261,8 +261,8 @@ public class RankingManager : MonoBehaviour {
 		print ("kekka : " + (result != null && result.Length > 0 ? result[0] : string.Empty));
 		connecting = false;
 		if (result != null) {
-			rankingExhibiting=true;
 			resultRank =  result;
+			rankingExhibiting=true;
 		}
 	}
 	
@@ -376,7 +376,7 @@ public class RankingManager : MonoBehaviour {
 	//result Data
 	string[] resultWeekRank;
 	string[] resultAllRank;
-	string[] resultRank;
+	volatile string[] resultRank;
 	
 	string id;
 	string playerName;
@@ -386,10 +386,10 @@ public class RankingManager : MonoBehaviour {
 	public static int MODE_ALL = 2;
 	public static int rankingViewMode = MODE_WEEK;
 	public static bool mode_succeed = false;
-	private static bool rankingExhibiting = false;
+	private static volatile bool rankingExhibiting = false;
 	private static bool connecting = false;
-	private static bool registeredFlag = false;
-	private static bool initializing = true;
+	private static volatile bool registeredFlag = false;
+	private static volatile bool initializing = true;
 
 	private static float highscore;
 }

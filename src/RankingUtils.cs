@@ -21,6 +21,7 @@ public class RankingUtils {
 
 	public static string getTimeString(float time) {
 		string str;
+		time = (float)System.Math.Round(time, 1);
 		int t = (int)time;
 		if(t % 60 < 10) {
 			str = "" + t/60 + ":0" + (time - t/60*60).ToString ("F1");
