@@ -212,12 +212,9 @@ public class GameManager : MonoBehaviour {
 			};
 			
 			GameObject kyojinTrans = GameObject.Find("Empties").transform.FindChild("Kyojin_empty").gameObject;
-			Vector3 _position = new Vector3(kyojinTrans.transform.position.x,
-			                                kyojinTrans.transform.position.y,
-			                                kyojinTrans.transform.position.z);
 			// Mission codes run from 1 upward; code N uses prefab N-1, so a code above 10 or below
 			// 1 indexes past the array.
-			GameObject kyojinParent = (GameObject)Instantiate(kys[MissionCode-1], _position, kyojinTrans.transform.rotation);
+			GameObject kyojinParent = (GameObject)Instantiate(kys[MissionCode-1], kyojinTrans.transform.position, kyojinTrans.transform.rotation);
 			for(int i = 0; i < kyojinParent.transform.childCount; i ++){
 				GameObject child = kyojinParent.transform.GetChild (i).gameObject;
 				Kyojin.kyojins.Add(child);

@@ -427,10 +427,10 @@ public class Kyojin : MonoBehaviour {
 			transform.position -= transform.forward * transform.localScale.magnitude * 3 * Time.deltaTime;
 		}else{
 			
-			float posx=GetComponent<Kyojin>().transform.position.x;
-			float posy=GetComponent<Kyojin>().transform.position.y;
-			float posz=GetComponent<Kyojin>().transform.position.z;
-			Vector3 direction=GetComponent<Kyojin>().transform.forward; 
+			float posx=transform.position.x;
+			float posy=transform.position.y;
+			float posz=transform.position.z;
+			Vector3 direction=transform.forward; 
 			if(isDebug)
 				print ("x position : " + posz);
 			// Between z 1079 and 1146, outside mission 10, an enemy moving toward the nearer edge
@@ -447,7 +447,7 @@ public class Kyojin : MonoBehaviour {
 					if(isDebug)
 						print("Theta : "+Theta);
 					if(0<Theta && Theta < 90){
-					GetComponent<Kyojin>().transform.position=new Vector3(posx,posy,1079);
+					transform.position=new Vector3(posx,posy,1079);
 						
 					}
 				}else{
@@ -457,7 +457,7 @@ public class Kyojin : MonoBehaviour {
 					if(isDebug)
 						print("Theta : "+Theta);
 					if(0<Theta && Theta < 90){
-						GetComponent<Kyojin>().transform.position=new Vector3(posx, posy,1146);
+						transform.position=new Vector3(posx, posy,1146);
 						
 					}
 				}
@@ -559,12 +559,12 @@ public class Kyojin : MonoBehaviour {
 
 	private void slerpTurnTo(Vector3 targetPos,float speed){
 		
-		Vector3 targetVec=MainChara.vec3to2(targetPos-transform.position);
-		Vector3 turningVector = MainChara.getShadow((Vector2)targetVec, MainChara.vec3to2(transform.right));
+		Vector2 targetVec=MainChara.vec3to2(targetPos-transform.position);
+		Vector3 turningVector = MainChara.getShadow(targetVec, MainChara.vec3to2(transform.right));
 
 		// Turns a step of speed toward the target's side each call, so smaller values turn more
 		// slowly. Example: 0.02 against a forward of 1.
-		Vector3 resultTurn = transform.position + 1*Vector3.Normalize(transform.forward) + speed*Vector3.Normalize(MainChara.vec2to3(turningVector));
+		Vector3 resultTurn = transform.position + Vector3.Normalize(transform.forward) + speed*Vector3.Normalize(MainChara.vec2to3(turningVector));
 		transform.LookAt(resultTurn);
 	}
 

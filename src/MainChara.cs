@@ -186,15 +186,15 @@ public class MainChara : MonoBehaviour {
         spark = Kyojin.findObject(transform,"spark");
         spark_sound = Kyojin.findObject(transform, "spark_sound").GetComponent<AudioSource>();
         jet = Kyojin.findObject(transform,"jet").GetComponent<AudioSource>();
-        runjet = Kyojin.findObject(transform, "runjet").gameObject.GetComponent<AudioSource>();
-        running = Kyojin.findObject(transform, "running").gameObject.GetComponent<AudioSource>();
-        pow = Kyojin.findObject(transform, "power").gameObject.GetComponent<AudioSource>();
+        runjet = Kyojin.findObject(transform, "runjet").GetComponent<AudioSource>();
+        running = Kyojin.findObject(transform, "running").GetComponent<AudioSource>();
+        pow = Kyojin.findObject(transform, "power").GetComponent<AudioSource>();
         finder = Kyojin.findObject(transform,"groundFinder");
 
         anchorRoot = Kyojin.findObject(transform, "anchorRoot");
 
-        particle = Kyojin.findObject(transform, "Particle").gameObject.GetComponent<ParticleSystem>();
-        kparticle = Kyojin.findObject(transform, "kirakira").gameObject;
+        particle = Kyojin.findObject(transform, "Particle").GetComponent<ParticleSystem>();
+        kparticle = Kyojin.findObject(transform, "kirakira");
 
 
         render = GameObject.Find("AnchorRenderer").GetComponent<AnchorRenderer>();
@@ -368,8 +368,8 @@ public class MainChara : MonoBehaviour {
                     if (Physics.Raycast(anchorRoot.transform.position, k.findNeck().transform.position - anchorRoot.transform.position, out hit, distThreshold))
                     {
 
-                        if (!((GameObject)hit.collider.gameObject).name.Equals("NeckPoint") &&
-                              !((GameObject)hit.collider.gameObject).name.StartsWith("kyojin"))
+                        if (!hit.collider.gameObject.name.Equals("NeckPoint") &&
+                              !hit.collider.gameObject.name.StartsWith("kyojin"))
                         {
                             continue;
                         }
@@ -419,11 +419,11 @@ public class MainChara : MonoBehaviour {
                 {
                     // The player, rope and anchor can lie on the ray to the neck, so they do not
                     // count as blockers here.
-                    if (!((GameObject)hit.collider.gameObject).name.Equals("NeckPoint") &&
-                       !((GameObject)hit.collider.gameObject).name.StartsWith("kyojin") &&
-                       !((GameObject)hit.collider.gameObject).name.Equals("player") &&
-                       !((GameObject)hit.collider.gameObject).name.StartsWith("Rope") &&
-                       !((GameObject)hit.collider.gameObject).name.StartsWith("Anchor"))
+                    if (!hit.collider.gameObject.name.Equals("NeckPoint") &&
+                       !hit.collider.gameObject.name.StartsWith("kyojin") &&
+                       !hit.collider.gameObject.name.Equals("player") &&
+                       !hit.collider.gameObject.name.StartsWith("Rope") &&
+                       !hit.collider.gameObject.name.StartsWith("Anchor"))
                     {
 
                         kj.changeMaterial(false);
@@ -462,8 +462,8 @@ public class MainChara : MonoBehaviour {
                 else
                 {
                     Vector2 p = t.position;
-                    Vector2 un = new Vector2((float)p.x / (float)Screen.width,
-                                                     (float)p.y / (float)Screen.height);
+                    Vector2 un = new Vector2(p.x / Screen.width,
+                                                     p.y / Screen.height);
 
                     // In manual camera mode, the lower-left region of size getUnSize is reserved
                     // for manipulation. The finger is remembered so that its release clears the
@@ -510,13 +510,13 @@ public class MainChara : MonoBehaviour {
                 {
 
                     Vector2 p = Input.mousePosition;
-                    Vector2 un = new Vector2((float)p.x / (float)Screen.width,
-                                                    (float)p.y / (float)Screen.height);
+                    Vector2 un = new Vector2(p.x / Screen.width,
+                                                    p.y / Screen.height);
 
                     if (!(un.x < ManuplaterManager.getUnSize().x &&
                           un.y < ManuplaterManager.getUnSize().y && ManuplaterManager.cameraMode != ManuplaterManager.CAMERA_AUTO))
                     {
-                        onTouch((Vector2)Input.mousePosition);
+                        onTouch(Input.mousePosition);
                     }
                 }
             }
@@ -1158,7 +1158,6 @@ public class MainChara : MonoBehaviour {
     void OnCollisionEnter(Collision other)
     {
         Vector3 normal = other.contacts[0].normal;
-        Vector3 point = other.contacts[0].point;
 
         if (other.gameObject.name.StartsWith("Cube"))
         {
@@ -1168,7 +1167,6 @@ public class MainChara : MonoBehaviour {
         
         if (other.collider.gameObject.name.Equals("invisible"))
         {
-            Quaternion q = transform.rotation;
             transform.LookAt(transform.position + normal);
             velocity = Vector3.zero;
             Distance = 0;

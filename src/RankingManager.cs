@@ -279,7 +279,7 @@ public class RankingManager : MonoBehaviour {
 			if(highscore < 0.01f) {
 				print("ERROR!");
 			}
-			string[] result = DataBaseAccesser.http2dataSync ("INSERT INTO `melvolor_ranking`.`TOBATSU1` (`name`, `time`, `id`, `date`, `mission`) VALUES ('" +
+			DataBaseAccesser.http2dataSync ("INSERT INTO `melvolor_ranking`.`TOBATSU1` (`name`, `time`, `id`, `date`, `mission`) VALUES ('" +
 			                                                 	  escapeSql(_playerName) + "', '" +
 				                                                  RankingUtils.time.ToString ("F4") + "', '" +
 				                                                  escapeSql(id) + "', '" + 
@@ -288,12 +288,12 @@ public class RankingManager : MonoBehaviour {
 			                                                      "new_" +
 				                                                  RankingUtils.missionNumber + "')");
 
-			string[] _result = DataBaseAccesser.http2dataSync ("DELETE FROM `melvolor_ranking`.`TOBATSURANK` WHERE id = '" +
+			DataBaseAccesser.http2dataSync ("DELETE FROM `melvolor_ranking`.`TOBATSURANK` WHERE id = '" +
 			                                                                           escapeSql(id) + "' and mission = '" + 
 			                                                    (RankingUtils.mode != RankingUtils.MODE_USUAL ? "sp_" : "mi_") +
 			                                                    "new_" +
 				                                                RankingUtils.missionNumber + "'");
-			string[] __result = DataBaseAccesser.http2dataSync ("INSERT INTO `melvolor_ranking`.`TOBATSURANK` (`name`, `time`, `id`, `date`, `mission`) VALUES ('" +
+			DataBaseAccesser.http2dataSync ("INSERT INTO `melvolor_ranking`.`TOBATSURANK` (`name`, `time`, `id`, `date`, `mission`) VALUES ('" +
 			                                    escapeSql(_playerName) + "', '" +
 				highscore.ToString("F4") + "', '" +
 				escapeSql(id) + "', '" + 
@@ -347,7 +347,7 @@ public class RankingManager : MonoBehaviour {
 			}
 		}
 		PlayerPrefs.SetString ("PlayerName", name);
-		string[] result_name_regist = DataBaseAccesser.http2dataSync ("UPDATE `melvolor_ranking`.`TOBATSURANK` SET name = '" + escapeSql(name) + "' WHERE id = '" + escapeSql(id) + "'");
+		DataBaseAccesser.http2dataSync ("UPDATE `melvolor_ranking`.`TOBATSURANK` SET name = '" + escapeSql(name) + "' WHERE id = '" + escapeSql(id) + "'");
 		rankingViewMode = -1;
 		rankWeekButton ();
 		return;

@@ -27,7 +27,7 @@ public class Threadring : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		line = GetComponent<LineRenderer>();
-		player =　GameObject.Find("player").GetComponent<MainChara>();
+		player = GameObject.Find("player").GetComponent<MainChara>();
 		line.SetVertexCount(num+1);
 		
 	}
@@ -59,7 +59,7 @@ public class Threadring : MonoBehaviour {
 				// num+1 points are written so the last point repeats the first (theta 2π) and
 				// closes the loop, matching SetVertexCount(num+1).
 				for(int i = 0; i < num+1; i++){
-					float theta = (float)i/(float)num*3.1415f*2.0f;
+					float theta = (float)i/num*3.1415f*2.0f;
 					Vector2 myVec = new Vector2(Mathf.Sin(theta),Mathf.Cos(theta));
 					float newrad = 0.0f;
 					

@@ -66,7 +66,7 @@ public class TwitterManager : MonoBehaviour {
 		if(isFollowing) {
 			PlayerPrefs.SetInt("character_1", 100);
 		} else {
-			error.SetActive(true);;
+			error.SetActive(true);
 		}
 		// This runs again so the screen switches to the success panel once the flag is saved.
 		init();

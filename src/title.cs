@@ -14,6 +14,6 @@ public class title : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // A 1280-wide screen gets 1280 x 320.
-        this.guiTexture.pixelInset = new Rect(0,0,Screen.width*1f, Screen.width * asp*1f);
+        this.guiTexture.pixelInset = new Rect(0,0,Screen.width, Screen.width * asp);
 	}
 }
