@@ -6,8 +6,8 @@ public class Appear : MonoBehaviour {
 	public static int IN = 1;
 	public static int OUT = 2;
 	GameObject TargetObj;
-	UISprite Target;
-	UILabel Target2;
+	UISprite TargetSprite;
+	UILabel TargetLabel;
 	float endTime;
 	float interval;
 	float startTime;
@@ -20,18 +20,18 @@ public class Appear : MonoBehaviour {
 		if (Time.time < startTime) {
 
 			if (mode == IN) {
-				if (Target != null) {
-					Target.alpha = 0f;
+				if (TargetSprite != null) {
+					TargetSprite.alpha = 0f;
 				}
-				if (Target2 != null) {
-					Target2.alpha = 0f;
+				if (TargetLabel != null) {
+					TargetLabel.alpha = 0f;
 				}
 			} else if (mode == OUT) {
-				if (Target != null) {
-					Target.alpha = 1f;
+				if (TargetSprite != null) {
+					TargetSprite.alpha = 1f;
 				}
-				if (Target2 != null) {
-					Target2.alpha = 1f;
+				if (TargetLabel != null) {
+					TargetLabel.alpha = 1f;
 				}
 			}
 			return;
@@ -40,18 +40,18 @@ public class Appear : MonoBehaviour {
 		float p = (Time.time - startTime) / (endTime - startTime);
 		
 		if (mode == IN) {
-			if (Target != null) {
-				Target.alpha = p;
+			if (TargetSprite != null) {
+				TargetSprite.alpha = p;
 			}
-			if (Target2 != null) {
-				Target2.alpha = p;
+			if (TargetLabel != null) {
+				TargetLabel.alpha = p;
 			}
 		} else if (mode == OUT) {
-			if (Target != null) {
-				Target.alpha = 1 - p;
+			if (TargetSprite != null) {
+				TargetSprite.alpha = 1 - p;
 			}
-			if (Target2 != null) {
-				Target2.alpha = 1 - p;
+			if (TargetLabel != null) {
+				TargetLabel.alpha = 1 - p;
 			}
 		}
 		if (p > 1) {
@@ -65,8 +65,8 @@ public class Appear : MonoBehaviour {
 		//コンポーネント追加
 		Appear mover = Mover.AddComponent<Appear>();
 		
-		mover.Target = target.GetComponent<UISprite>();
-		mover.Target2 = target.GetComponent<UILabel>();
+		mover.TargetSprite = target.GetComponent<UISprite>();
+		mover.TargetLabel = target.GetComponent<UILabel>();
 
 		//色々設定
 		mover.startTime = Time.time + delay;

@@ -62,19 +62,19 @@ public class DataBaseAccesser : MonoBehaviour {
 		req.ContentLength = bData.Length;
 
 		//リクエストストリームに送信するデータを書き込む
-		System.IO.Stream resAS = req.GetRequestStream();
-		resAS.Write(bData,0,bData.Length);
-		resAS.Close();
+		System.IO.Stream reqStream = req.GetRequestStream();
+		reqStream.Write(bData,0,bData.Length);
+		reqStream.Close();
 
 		//レスポンスを取得
 		System.Net.WebResponse res = req.GetResponse();
 
 		//接続済みのレスポンスから、レスポンスストリームを取得
-		System.IO.Stream resSR = res.GetResponseStream();
+		System.IO.Stream resStream = res.GetResponseStream();
 
 		//レスポンスストリームがどんな文字コードで書かれているか指定してStreanReader取得
 		//UTF-8のファイルならば"utf-8"と指定する。
-		System.IO.StreamReader sr = new System.IO.StreamReader(resSR, System.Text.Encoding.GetEncoding("utf-8"));
+		System.IO.StreamReader sr = new System.IO.StreamReader(resStream, System.Text.Encoding.GetEncoding("utf-8"));
 
 		//レスポンスを読み取る
 		string content = sr.ReadToEnd();

@@ -138,24 +138,24 @@ public class GameManager : MonoBehaviour {
 		
 		GameObject emptyTransform = GameObject.Find("player");
 		
-		GameObject[] gs = new GameObject[]{
+		GameObject[] characters = new GameObject[]{
 			Mikasa, Christa, Elen, Levi
 		};
-		GameObject tmp = (GameObject)Instantiate(
-			gs[PlayerPrefs.GetInt("SelectedCharacter")],
+		GameObject playerObj = (GameObject)Instantiate(
+			characters[PlayerPrefs.GetInt("SelectedCharacter")],
 			emptyTransform.transform.position, emptyTransform.transform.rotation);
 		Destroy(emptyTransform);
-		tmp.name = "player";
-		GuiManager.chara = tmp.GetComponent<MainChara>();
-		CameraWork.main = tmp.GetComponent<MainChara>();
-		Threadring.player = tmp.GetComponent<MainChara>();
-		Kyojin.playerScript = tmp.GetComponent<MainChara>();
-		Radar1.player = tmp.GetComponent<MainChara> ();
-		selfBoxCollider.player = tmp.GetComponent<MainChara> ();
-		Kyojin.player = tmp;
-		CameraWork.target = tmp;
-		STAGE.player = tmp;
-		player = tmp.GetComponent<MainChara>();
+		playerObj.name = "player";
+		GuiManager.chara = playerObj.GetComponent<MainChara>();
+		CameraWork.main = playerObj.GetComponent<MainChara>();
+		Threadring.player = playerObj.GetComponent<MainChara>();
+		Kyojin.playerScript = playerObj.GetComponent<MainChara>();
+		Radar1.player = playerObj.GetComponent<MainChara> ();
+		selfBoxCollider.player = playerObj.GetComponent<MainChara> ();
+		Kyojin.player = playerObj;
+		CameraWork.target = playerObj;
+		STAGE.player = playerObj;
+		player = playerObj.GetComponent<MainChara>();
 		player.isMute = true;
 		Kyojin.kill_num_of_normal = 0;
 		Kyojin.kill_num_of_odd = 0;
@@ -337,11 +337,11 @@ public class GameManager : MonoBehaviour {
 		float fadeDuration = 1.0f * Time.timeScale;
 		
 		if(Time.time - fadeStartedTime < fadeDuration && fadeStartedTime > 0){
-			float ad = (Time.time - fadeStartedTime) / fadeDuration;
+			float alpha = (Time.time - fadeStartedTime) / fadeDuration;
 			if(!isBlackOut){
-				ad = 1.0f - ad;
+				alpha = 1.0f - alpha;
 			}
-			black.alpha = ad;
+			black.alpha = alpha;
 			// The black sprite blocks input only while it is more than half opaque.
 			black.gameObject.GetComponent<Collider>().enabled = (black.alpha > 0.5f);
 		}
@@ -377,12 +377,12 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 		if(nowindex != -1){
-			float tmpTime = (musicTimeMode) ? music.time : Time.time - loadedTime;
-			if(tmpTime > start && tmpTime < end){
+			float subTime = (musicTimeMode) ? music.time : Time.time - loadedTime;
+			if(subTime > start && subTime < end){
 				str = nowstr;
 			}else{
 				str = string.Empty;
-				if(tmpTime > end){
+				if(subTime > end){
 					setSub();
 				}
 			}

@@ -7,7 +7,7 @@ public class LevelUtils : MonoBehaviour {
 
 	public static bool upTo20Lv = false;
 
-	public static void setLevel(double Value, double Value2){
+	public static void setLevel(double scale, double offset){
 		LevelUtils.levels = new ArrayList();
 		for (var i = 1; i <= 100; i++) {
 
@@ -21,9 +21,9 @@ public class LevelUtils : MonoBehaviour {
 			}
 
 			if (i == 1){
-				LevelUtils.levels.Add((int)(y*Value));
+				LevelUtils.levels.Add((int)(y*scale));
 			}else{
-				LevelUtils.levels.Add((int)(y*Value+Value2));
+				LevelUtils.levels.Add((int)(y*scale+offset));
 			}
 		}
 	}

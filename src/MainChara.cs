@@ -1214,12 +1214,12 @@ public class MainChara : MonoBehaviour {
         {
             // Angle between the wall normal and forward, minus 90. Above 50 means within 40° of
             // head-on.
-            float dot = Vector2.Angle(vec3to2(normal), vec3to2(transform.forward)) - 90f;
+            float angle = Vector2.Angle(vec3to2(normal), vec3to2(transform.forward)) - 90f;
 
-            print("Collision Angle:" + dot);
+            print("Collision Angle:" + angle);
             float count_angle = 50f;
 
-            if (dot > count_angle)
+            if (angle > count_angle)
             {
                 // At over 30 the character kicks off the wall, leaving at 15 outward and 45 up.
                 if (velocity.magnitude > 30f)

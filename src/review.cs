@@ -42,9 +42,9 @@ public class review : MonoBehaviour {
 		// Takes the major number, e.g. "iPhone OS 9.3" gives 9; an unparsable value returns 0,
 		// because TryParse overwrites the -1.
 		string iOSVer = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-		int a = -1;
-		int.TryParse(iOSVer.Split('.')[0], out a);
-		return a;
+		int major = -1;
+		int.TryParse(iOSVer.Split('.')[0], out major);
+		return major;
 	} 
 
 
