@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: ads, UI fades and bars, state AI, sword attack, terrain texturing, small behaviours, NGUI examples.
+// Ads, UI fades and bars, state AI, sword attack, terrain texturing, small behaviours, NGUI examples.
 public class ComponentsTests
 {
 	// A titan's script: the animator's state names are its public methods.

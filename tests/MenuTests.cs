@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The menu scene's jobs (issue 5), run through the scene's own scripts.
+// The menu scene, run through the scene's own scripts.
 public class MenuTests
 {
 	static GameObject Obj(string name, params Type[] types) { return MissionScene.Make(name, null, types); }

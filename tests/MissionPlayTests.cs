@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Play in the scene "main" (example/MissionScene) tapped with the host's mouse. What a job needs and the scene
+// Play in the scene "main" (example/MissionScene) tapped with the host's mouse. What a test needs and the scene
 // lacks (a wall, water, "bal", "invisible") is added here; titans are moved where their AI (not run) would walk.
 public class MissionPlayTests : MissionTests
 {

@@ -11,7 +11,7 @@ static class InvariantCulture
 	internal static void Pin() { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture; }
 }
 
-// The rules the jobs rest on: level table, time string, goal area, vector helpers.
+// The rules the game rests on: level table, time string, goal area, vector helpers.
 public class RulesTests
 {
 	[Fact]
